@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Linq;
 
-namespace Animaciones
+namespace Tanks_Classic.Animaciones
 {
     /// <summary>
     /// Sprite-sheet player. Columns are frames and each row is a separate animation chosen with

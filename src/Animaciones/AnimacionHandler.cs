@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace Animaciones
+namespace Tanks_Classic.Animaciones
 {
     class AnimacionHandler
     {

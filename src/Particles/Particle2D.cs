@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace Particles
+namespace Tanks_Classic.Particles
 {
     /// <summary>
     /// A single particle meant for reuse. It stays dead until Initialize is called and turns dead

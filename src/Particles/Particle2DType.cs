@@ -1,4 +1,4 @@
-namespace Particles
+namespace Tanks_Classic.Particles
 {
     /// <summary>
     /// Enumerado para declarar los tipos de partculas para sistemas de

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Threading;
 
-namespace Particles
+namespace Tanks_Classic.Particles
 {
     /// <summary>
     /// Emitter backed by a fixed pool of particles. Initialize creates maxParticles of them, so

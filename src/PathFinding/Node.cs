@@ -1,4 +1,4 @@
-namespace PathFinding
+namespace Tanks_Classic.PathFinding
 {
     /// <summary>
     /// Search node holding G, H and F costs, a parent link for rebuilding the path, and up to eight

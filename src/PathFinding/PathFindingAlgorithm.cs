@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-namespace PathFinding
+namespace Tanks_Classic.PathFinding
 {
     /// <summary>
     /// A* search over node numbers; costs, neighbours and the heuristic come from the

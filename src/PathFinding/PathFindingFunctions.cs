@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace PathFinding
+namespace Tanks_Classic.PathFinding
 {
     /// <summary>
     /// Interface que define las funciones necesarias para el sistema de grafos del escenario.

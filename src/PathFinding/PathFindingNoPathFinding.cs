@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 
-namespace PathFinding
+namespace Tanks_Classic.PathFinding
 {
     /// <summary>
     /// Skips searching: the path is just start then goal, so the mover heads straight at its goal.

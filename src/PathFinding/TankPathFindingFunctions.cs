@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using System;
 using Tanks_Classic;
 
-namespace PathFinding
+namespace Tanks_Classic.PathFinding
 {
     /// <summary>
     /// Grid helpers for pathfinding on a board of 10 columns by 12 rows; node ids are row * 10 +

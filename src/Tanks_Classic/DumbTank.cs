@@ -1,5 +1,5 @@
 using Microsoft.Xna.Framework;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

@@ -14,9 +14,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Phone.Tasks;
-using Microsoft.Xna.Framework.Storage;
 using System.Xml.Linq;
-using Particles;
+using Tanks_Classic.Particles;
 using Microsoft.Xna.Framework.Media;
 #endregion
 

@@ -1170,7 +1170,7 @@ namespace Tanks_Classic
             switch (tutorialStep)
             {
                 case 14:
-                    if (player.Tank.CurrentState == TankState.WaitingForMove)
+                    if (player.Tank.CurrentState == TankState.Idle)
                     {
                         // The step moves on only when the tank has stopped on tile (5, 4). The
                         // game then pauses for two seconds so the next hint cannot be skipped.
@@ -1183,7 +1183,7 @@ namespace Tanks_Classic
                     }
                     break;
                 case 17:
-                    if (player.Tank.CurrentState == TankState.WaitingForMove)
+                    if (player.Tank.CurrentState == TankState.Idle)
                     {
                         if (player.Tank.LogicPosition == new Microsoft.Xna.Framework.Point(5, 4))
                         {

@@ -315,16 +315,16 @@ namespace Tanks_Classic
             // drawn.
             switch (item)
             {
-                case (int)Items.BOMB:
+                case (int)ItemType.AERIAL_ATTACK:
                     explanation = "Bomb:\nDestroys one random\nenemy";
                     break;
-                case (int)Items.ENERGY:
+                case (int)ItemType.SHIELD:
                     explanation = "Energy shield:\nMakes your tank\ninvulnerable for a\nshort period";
                     break;
-                case (int)Items.WRENCH:
+                case (int)ItemType.REPARATION:
                     explanation = "Wrench:\nRestores the armor to\nthe initial level";
                     break;
-                case (int)Items.SHIELD:
+                case (int)ItemType.HIT:
                     explanation = "Shield:\nAdds one hit point\nto your armor";
                     break;
             }
@@ -725,7 +725,7 @@ namespace Tanks_Classic
                     case (int)GameMode.NORMAL:
                         mode = GameMode.NORMAL;
                         break;
-                    case (int)GameMode.MODERN:
+                    case 1:
                         // Modern mode cycles by level: 1..8, 17..24 and 33..40 use 1985; 9..16 and
                         // 25..32 use 1991; 41 and above use MONO.
                         if (level < 9 || (level > 16 && level < 25) || (level > 32 && level < 41))

@@ -217,7 +217,7 @@ namespace Tanks_Classic
                     switch (state)
                     {
                         case PlayerState.Playing:
-                            if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.TAP)
+                            if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.MIXED)
                             {
                                 // Tapping the tank itself stops it. Tanks already Idle or Stopping
                                 // are left alone, so they are not put back into Stopping.
@@ -257,7 +257,7 @@ namespace Tanks_Classic
                     }
                     break;
                 case GestureType.DoubleTap:
-                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.TAP && state == PlayerState.Playing)
+                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.MIXED && state == PlayerState.Playing)
                     {
                         //if tank not stopped in objective
                         if (Tank.CurrentState != TankState.Idle && Tank.CurrentState != TankState.Stopping)
@@ -267,21 +267,21 @@ namespace Tanks_Classic
                     }
                     break;
                 case GestureType.VerticalDrag:
-                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.TAP)
+                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.MIXED)
                     {
                         VDragging = true;
                         gSample = gestureSample;
                     }
                     break;
                 case GestureType.HorizontalDrag:
-                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.TAP)
+                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.MIXED)
                     {
                         HDragging = true;
                         gSample = gestureSample;
                     }
                     break;
                 case GestureType.DragComplete:
-                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.TAP)
+                    if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.MIXED)
                     {
                         // Angles follow screen axes with Y pointing down: 0 is right, PI is left,
                         // PI/2 is down and -PI/2 is up.

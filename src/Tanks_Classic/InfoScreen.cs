@@ -15,7 +15,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Phone.Tasks;
-using Microsoft.Xna.Framework.Storage;
 using System.Xml.Linq;
 #endregion
 

@@ -9,7 +9,7 @@ using Microsoft.Phone.Shell;
 using GameStateManagement;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

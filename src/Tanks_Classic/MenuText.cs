@@ -39,7 +39,7 @@ namespace Tanks_Classic
         public int timeoutParpadeo;
         
 
-        public MenuText(Game game, SpriteBatch Spritebatch, string text, SpriteFont font, Color Color, float size, Vector2 position, bool center)
+        public MenuText(Game game, SpriteBatch Spritebatch, string text, SpriteFont font, Color Color, float size, Vector2 position, bool center = false)
             : base(game)
         {
             this.Font = font;

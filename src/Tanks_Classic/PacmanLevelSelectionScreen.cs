@@ -491,7 +491,7 @@ namespace Tanks_Classic {
 
             GameMode gameMode;
             switch (mode) {
-                case (int)GameMode.ALEATORIO:
+                case 1:
                     if (level < 9 || level > 16 && level < 25
                         || level > 32 && level < 41)
                         gameMode = GameMode.MODE1985;

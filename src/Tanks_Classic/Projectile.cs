@@ -3,7 +3,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Input;
 using GameStateManagement;
 using Microsoft.Xna.Framework.Content;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

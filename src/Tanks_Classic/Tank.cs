@@ -5,11 +5,10 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using Animaciones;
-using Particles;
+using Tanks_Classic.Animaciones;
+using Tanks_Classic.Particles;
 using Tanks_Classic.PathFinding;
 using Tanks_Classic.Utils;
-using Utils;
 
 namespace Tanks_Classic
 {

@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

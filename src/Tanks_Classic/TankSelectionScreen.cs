@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 using GameStateManagement;
 using Microsoft.Xna.Framework.Input;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {

@@ -1,5 +1,5 @@
 using Microsoft.Xna.Framework;
-using Utils;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {
@@ -38,7 +38,7 @@ namespace Tanks_Classic
         {
             fireTimeout -= gameTime.ElapsedGameTime.Milliseconds;
             rerouteTimeout -= gameTime.ElapsedGameTime.Milliseconds;
-            if (Tank.CurrentState == TankState.Stopped)
+            if (Tank.CurrentState == TankState.Idle)
             {
                 idleTimeout -= gameTime.ElapsedGameTime.Milliseconds;
             }
@@ -133,7 +133,7 @@ namespace Tanks_Classic
 
                 // A tank that stopped while on a route and not in caution mode drops the route, so
                 // it replans once the reroute timer runs out.
-                if (Tank.CurrentState == TankState.Stopped && onRoute == true && caution == false)
+                if (Tank.CurrentState == TankState.Idle && onRoute == true && caution == false)
                 {
                     onRoute = false;
                     rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Phone.Tasks;
-using JallaNex;
 
 namespace Tanks_Classic
 {

@@ -5,7 +5,7 @@ using System.IO.IsolatedStorage;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework;
 
-namespace Utils
+namespace Tanks_Classic.Utils
 {
     /// <summary>
     /// Esta clase carga y guarda la configuración asignada por el usuario en el 
@@ -845,6 +845,7 @@ namespace Utils
         {
             ModePacWarsUnlocked = true;
             PacWarsUnlockedLevels = 1;
+            result.Add(40);
         }
 
         if(result.Count > 0) GuardarConfig();

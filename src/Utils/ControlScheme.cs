@@ -1,4 +1,4 @@
-namespace Utils
+namespace Tanks_Classic.Utils
 {
     /// <summary>
     /// Enumerado para determinar los estilos de controles del juego.

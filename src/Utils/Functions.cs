@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace Utils
+namespace Tanks_Classic.Utils
 {
     /// <summary>
     /// Grid helpers for 48 px tiles whose first row starts 80 px below the top of the screen.

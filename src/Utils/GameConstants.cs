@@ -1,5 +1,5 @@
 using System;
-namespace Utils
+namespace Tanks_Classic.Utils
 {
     public static class GameConstants
     {

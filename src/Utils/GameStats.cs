@@ -1,5 +1,5 @@
 using System;
-namespace Utils
+namespace Tanks_Classic.Utils
 {
     /// <summary>
     /// A struct with array fields, so copying it shares EnemyTanksDestroyed and Items with the
