@@ -90,10 +90,10 @@ namespace Tanks_Classic
 
         public override void LoadContent()
         {
-            squareTexture = Load<Texture2D>("Particles/Pixel");
+            squareTexture = Load<Texture2D>("Particles/pixel");
             // Confetti is only drawn once State reaches 5, but it is emitted and updated from the
             // start.
-            confeti = new ParticleSystem(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Particles/Pixel"));
+            confeti = new ParticleSystem(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Particles/pixel"));
             confeti.LoadXML("Content/Particles/nieve.xml");
             // Emission point at 240,400, which is the centre of the 480x800 screen.
             confeti.EmissionPosition = new Vector2(240.0f, 400.0f);

@@ -300,7 +300,7 @@ namespace Tanks_Classic
         {
             int pos;
             if (columna == 0) pos = 0; else pos = 240;
-            Graphic g = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/items"), Color.White, new Vector2(50 + pos, yPos));
+            Graphic g = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/Items"), Color.White, new Vector2(50 + pos, yPos));
             // The items sheet holds 48-pixel frames, one per item index, read from left to right.
             g.rectangle = new Rectangle(item * 48, 0, 48, 48);
             graphicList.Add(g);

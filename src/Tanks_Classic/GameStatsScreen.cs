@@ -549,7 +549,7 @@ namespace Tanks_Classic
                 xPos = 240;
 
             Graphic itemGraphic = new Graphic(base.ScreenManager.Game, base.ScreenManager.SpriteBatch,
-                base.Load<Texture2D>("Textures/Level/items"), Color.White, new Vector2(xPos + 50, yPos));
+                base.Load<Texture2D>("Textures/Level/Items"), Color.White, new Vector2(xPos + 50, yPos));
 
             // The items texture holds 48-pixel frames side by side. Item n is at x = 48 * n.
             itemGraphic.rectangle = new Rectangle(item * 48, 0, 48, 48);

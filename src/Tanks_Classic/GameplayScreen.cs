@@ -170,7 +170,7 @@ namespace Tanks_Classic
 
         public void LoadAssets()
         {
-            squareTexture = Load<Texture2D>("Particles/Pixel");
+            squareTexture = Load<Texture2D>("Particles/pixel");
             join2BannerTexture = Load<Texture2D>("Textures/banner");
             backgroundTexture = Load<Texture2D>("Textures/HUD/HUDbg");
             powerupTexture = Load<Texture2D>("Textures/HUD/shield");

@@ -301,7 +301,7 @@ namespace Tanks_Classic
 
         private void AddItemExplanation(int item)
         {
-            Graphic sprite = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/items"), Color.White, new Vector2(50, yPos));
+            Graphic sprite = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/Items"), Color.White, new Vector2(50, yPos));
 
             // The items texture is a horizontal strip of 48x48 frames. For example, item 2 reads x
             // = 96..143.
@@ -386,7 +386,7 @@ namespace Tanks_Classic
                 xPos = 240;
             }
 
-            Graphic sprite = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/items"), Color.White, new Vector2(xPos + 50, yPos));
+            Graphic sprite = new Graphic(ScreenManager.Game, ScreenManager.SpriteBatch, Load<Texture2D>("Textures/Level/Items"), Color.White, new Vector2(xPos + 50, yPos));
 
             sprite.rectangle = new Rectangle(item * 48, 0, 48, 48);
 

@@ -191,13 +191,13 @@ namespace Tanks_Classic
             switch (Mode)
             {
                 case GameMode.MODE1991:
-                    levelTiles = curGame.Content.Load<Texture2D>("Textures/level/1991");
+                    levelTiles = curGame.Content.Load<Texture2D>("Textures/Level/1991");
                     break;
                 case GameMode.MODE1985:
-                    levelTiles = curGame.Content.Load<Texture2D>("Textures/level/1985");
+                    levelTiles = curGame.Content.Load<Texture2D>("Textures/Level/1985");
                     break;
                 case GameMode.MONO:
-                    levelTiles = curGame.Content.Load<Texture2D>("Textures/level/monocromo");
+                    levelTiles = curGame.Content.Load<Texture2D>("Textures/Level/monocromo");
                     break;
                 default:
                     levelTiles = curGame.Content.Load<Texture2D>(levelTextureName);

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameStateManagement;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace Tanks_Classic.Tests
+{
+    /// <summary>
+    /// The real TanksGame joined with the phone stand-in as Program joins them, stepped frame by
+    /// frame with a fixed frame time. Touches go to TouchPanel and the Back key is the keyboard's
+    /// Escape, as on the desktop.
+    /// </summary>
+    sealed class GameHarness : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+        static readonly MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", Any, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) });
+        static readonly MethodInfo doUpdate = typeof(Game).GetMethod("DoUpdate", Any);
+        static readonly MethodInfo doDraw = typeof(Game).GetMethod("DoDraw", Any);
+
+        public readonly TanksGame Game;
+        public readonly ScreenManager Manager;
+        readonly object platform;
+        readonly MethodInfo pump;
+        readonly List<Keys> keys;
+        TimeSpan time;
+
+        public GameHarness(bool freshSave = true)
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            if (freshSave) Utils.Config.RestablecerConfig();
+            Game = new TanksGame();
+            Game.Components.Add(new PhoneStandIn(Game));
+            Manager = Game.Components.OfType<ScreenManager>().Single();
+            platform = typeof(Game).GetField("Platform", Any).GetValue(Game);
+            pump = platform.GetType().GetMethod("SdlRunLoop", Any);
+            keys = (List<Keys>)platform.GetType().GetField("_keys", Any).GetValue(platform);
+            Game.RunOneFrame();
+        }
+
+        public List<GameScreen> Screens
+        {
+            get { return (List<GameScreen>)typeof(ScreenManager).GetField("screens", Any).GetValue(Manager); }
+        }
+
+        public GameScreen Top { get { return Screens.Last(); } }
+
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null) return (T)f.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        public void Frames(int count, int ms = 16)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                pump.Invoke(platform, null);
+                time += TimeSpan.FromMilliseconds(ms);
+                GameTime gameTime = new GameTime(time, TimeSpan.FromMilliseconds(ms));
+                doUpdate.Invoke(Game, new object[] { gameTime });
+                doDraw.Invoke(Game, new object[] { gameTime });
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds, failing after the given count.</summary>
+        public void Until(Func<bool> condition, int maxFrames = 600, int ms = 16)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) Frames(1, ms);
+            if (!condition()) throw new TimeoutException("condition not reached");
+        }
+
+        public T WaitFor<T>(int maxFrames = 600) where T : GameScreen
+        {
+            Until(() => Top is T, maxFrames);
+            return (T)Top;
+        }
+
+        public void Touch(TouchLocationState state, float x, float y)
+        {
+            addEvent.Invoke(null, new object[] { 1, state, new Vector2(x, y), true });
+        }
+
+        /// <summary>A finger put down, held a few frames and lifted at the same place.</summary>
+        public void Tap(float x, float y, int heldFrames = 3)
+        {
+            Touch(TouchLocationState.Pressed, x, y);
+            Frames(heldFrames);
+            Touch(TouchLocationState.Released, x, y);
+            Frames(2);
+        }
+
+        public void Back()
+        {
+            keys.Add(Keys.Escape);
+            Frames(3);
+            keys.Remove(Keys.Escape);
+            Frames(2);
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+}
