@@ -578,7 +578,9 @@ namespace Tanks_Classic
             // end of the game set it so that a held finger does not skip ahead.
             if (!paused || inputTimeout <= 0)
             {
-                if (paused)
+                // A tutorial level has no pause menu: its taps go to the tutorial, which hands
+                // them on to the player.
+                if (paused && !tutorial)
                     HandleInputPauseMenu(input);
                 else
                 {
@@ -586,10 +588,14 @@ namespace Tanks_Classic
                     // uninterrupted.
                     if (!gameOver)
                     {
-                        player.HandleInput(input.TouchState);
+                        if (!paused)
+                            player.HandleInput(input.TouchState);
                         foreach (GestureSample Gesture in input.Gestures)
                         {
-                            player.HandleInput(Gesture);
+                            if (tutorial)
+                                TutorialHandleInput(Gesture);
+                            else
+                                player.HandleInput(Gesture);
 
                         }
                     }
@@ -771,7 +777,11 @@ namespace Tanks_Classic
                 DrawString(hudFont, level.LevelName, new Microsoft.Xna.Framework.Vector2(240, 240), textColor, true, 1.0f);
                 DrawString(hudFont, "TAP TO START", new Microsoft.Xna.Framework.Vector2(240, 350), textColor, true, 1.0f);
             }
-            if (paused == true)
+            if (tutorial)
+            {
+                DrawTutorialHUD(gameTime);
+            }
+            if (paused == true && !tutorial)
             {
                 DrawPauseMenu(gameTime);
             }
@@ -1187,9 +1197,9 @@ namespace Tanks_Classic
                     {
                         if (player.Tank.LogicPosition == new Microsoft.Xna.Framework.Point(5, 4))
                         {
-                            // 4.712389 is 3π/2 radians. The comparison is exact, so the tank's
-                            // direction must match this value exactly.
-                            if (player.Tank.Direction == 4.712389f)
+                            // Facing up is GameConstants.UP (-π/2), the angle every turn of the
+                            // tank sets exactly.
+                            if (player.Tank.Direction == GameConstants.UP)
                             {
                                 tutorialStep++;
                                 paused = true;
