@@ -29,17 +29,34 @@ namespace Tanks_Classic.Tests
         readonly List<Keys> keys;
         TimeSpan time;
 
-        public GameHarness(bool freshSave = true)
+        // One game for the whole run: MonoGame's audio does not start again in a second game.
+        static TanksGame game;
+
+        /// <summary>
+        /// The game as just started, showing its splash screen, with a fresh saved game.
+        /// </summary>
+        public GameHarness()
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            if (freshSave) Utils.Config.RestablecerConfig();
-            Game = new TanksGame();
-            Game.Components.Add(new PhoneStandIn(Game));
+            Utils.Config.RestablecerConfig();
+            Utils.Config.Mode = 0;
+            if (game == null)
+            {
+                game = new TanksGame();
+                game.Components.Add(new PhoneStandIn(game));
+            }
+            Game = game;
             Manager = Game.Components.OfType<ScreenManager>().Single();
             platform = typeof(Game).GetField("Platform", Any).GetValue(Game);
             pump = platform.GetType().GetMethod("SdlRunLoop", Any);
             keys = (List<Keys>)platform.GetType().GetField("_keys", Any).GetValue(platform);
-            Game.RunOneFrame();
+            if (Screens.Count == 1 && Top is SplashScreen)
+                Game.RunOneFrame();
+            else
+            {
+                foreach (GameScreen screen in Screens.ToArray()) Manager.RemoveScreen(screen);
+                Manager.AddScreen(new SplashScreen());
+            }
         }
 
         public List<GameScreen> Screens
@@ -108,7 +125,7 @@ namespace Tanks_Classic.Tests
 
         public void Dispose()
         {
-            Game.Dispose();
+            keys.Clear();
         }
     }
 }

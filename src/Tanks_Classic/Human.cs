@@ -163,9 +163,6 @@ namespace Tanks_Classic
             switch (state)
             {
                 case PlayerState.Playing:
-                    // The keyboard drives the tank in both schemes; touches count when it is idle.
-                    if (HandleInputKeyboard())
-                        break;
                     // When no finger is down, every button flag is cleared, so a lifted finger
                     // never leaves the tank firing or steering.
                     if (TouchState.LongCount() > 0)
@@ -198,6 +195,9 @@ namespace Tanks_Classic
                     }
                     else
                     {
+                        // With no finger down, the keyboard drives the tank in both schemes.
+                        if (HandleInputKeyboard())
+                            break;
                         FireButtonPressed = false;
                         UpPressed = false;
                         DownPressed = false;

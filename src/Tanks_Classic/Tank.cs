@@ -905,7 +905,7 @@ namespace Tanks_Classic
                 if (Config.Mode == 4 && !this.Properties.Exploding)
 				{
 					((AI)this.controller).SurvivalDestroyedTankCount++;
-					((AI)this.controller).RiseMultiplier(this.realTankPosition);
+					((AI)this.controller).RiseMultiplier(Functions.Logic2Screen(this.realTankPosition));
 					Config.Stats.Score += (Config.Stats.Multiplier * this.Properties.BaseScore);
 				}
 			}
