@@ -89,9 +89,14 @@ namespace Tanks_Classic.Tests
         }
 
         /// <summary>Runs frames until the condition holds, failing after the given count.</summary>
-        public void Until(Func<bool> condition, int maxFrames = 600, int ms = 16)
+        public void Until(Func<bool> condition, int maxFrames = 600, int ms = 16, bool realTime = false)
         {
-            for (int i = 0; i < maxFrames && !condition(); i++) Frames(1, ms);
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                Frames(1, ms);
+                // Gestures such as Hold are timed by the touch panel's own clock.
+                if (realTime) System.Threading.Thread.Sleep(ms);
+            }
             if (!condition()) throw new TimeoutException("condition not reached");
         }
 
@@ -112,7 +117,7 @@ namespace Tanks_Classic.Tests
             Touch(TouchLocationState.Pressed, x, y);
             Frames(heldFrames);
             Touch(TouchLocationState.Released, x, y);
-            Frames(2);
+            Frames(4);
         }
 
         public void Back()

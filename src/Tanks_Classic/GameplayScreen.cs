@@ -122,9 +122,10 @@ namespace Tanks_Classic
                 Config.UltimoNivelJugado = level;
             }
 
-            // Drags and holds are enabled along with taps, so the player can turn the tank by
-            // dragging.
+            // Drags, holds and double taps are enabled along with taps, so the player can turn
+            // the tank by dragging and stop it with a double tap.
             this.EnabledGestures = GestureType.Tap
+                                 | GestureType.DoubleTap
                                  | GestureType.Hold
                                  | GestureType.HorizontalDrag
                                  | GestureType.VerticalDrag
