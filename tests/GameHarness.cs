@@ -38,6 +38,7 @@ namespace Tanks_Classic.Tests
         public GameHarness()
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            Utils.Config.CargarConfig();
             Utils.Config.RestablecerConfig();
             Utils.Config.Mode = 0;
             if (game == null)
@@ -65,6 +66,9 @@ namespace Tanks_Classic.Tests
         }
 
         public GameScreen Top { get { return Screens.Last(); } }
+
+        /// <summary>The keys held down on the desktop's keyboard.</summary>
+        public List<Keys> HeldKeys { get { return keys; } }
 
         public static T Field<T>(object owner, string name)
         {
