@@ -16,19 +16,6 @@ namespace Tanks_Classic.Tests
     {
         static Vector2 TileCentre(int x, int y) { return new Vector2(x * 48 + 24, y * 48 + 104); }
 
-        static void Drag(GameHarness h, float x, float fromY, float toY)
-        {
-            h.Touch(TouchLocationState.Pressed, x, fromY);
-            h.Frames(2);
-            for (float y = fromY; y != toY; y += (toY - fromY) / 10)
-            {
-                h.Touch(TouchLocationState.Moved, x, y);
-                h.Frames(1);
-            }
-            h.Touch(TouchLocationState.Released, x, toY);
-            h.Frames(4);
-        }
-
         [Fact]
         public void TutorialStepsFromTheFirstTapToFreePlay()
         {
@@ -72,7 +59,7 @@ namespace Tanks_Classic.Tests
 
                 TapTo(17);
                 ready();
-                Drag(h, 240, 500, 380);
+                GameHarness.Drag(h, 240, 500, 380);
                 h.Until(() => step() >= 18, 300);
                 Assert.Equal(GameConstants.UP, player.Tank.Direction);
 

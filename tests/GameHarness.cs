@@ -101,7 +101,7 @@ namespace Tanks_Classic.Tests
                 // Gestures such as Hold are timed by the touch panel's own clock.
                 if (realTime) System.Threading.Thread.Sleep(ms);
             }
-            if (!condition()) throw new TimeoutException("condition not reached");
+            if (!condition()) throw new TimeoutException("condition not reached on " + Top.GetType().Name);
         }
 
         public T WaitFor<T>(int maxFrames = 600) where T : GameScreen
@@ -122,6 +122,33 @@ namespace Tanks_Classic.Tests
             Frames(heldFrames);
             Touch(TouchLocationState.Released, x, y);
             Frames(4);
+        }
+
+        /// <summary>A finger put down and moved in ten steps to another height.</summary>
+        public static void Drag(GameHarness h, float x, float fromY, float toY)
+        {
+            h.Touch(TouchLocationState.Pressed, x, fromY);
+            h.Frames(2);
+            for (float y = fromY; y != toY; y += (toY - fromY) / 10)
+            {
+                h.Touch(TouchLocationState.Moved, x, y);
+                h.Frames(1);
+            }
+            h.Touch(TouchLocationState.Released, x, toY);
+            h.Frames(4);
+        }
+
+        /// <summary>A tap, or a hold until the screen takes it, on the screen's button of that number.</summary>
+        public void TapButton(GameScreen screen, int number, bool hold = false)
+        {
+            Button button = Field<List<Button>>(screen, "buttonList").Single(b => b.LevelNumber == number);
+            float x = button.Position.X + 30, y = button.Position.Y + Button.Offset + 30;
+            if (!hold) { Tap(x, y); return; }
+            Touch(TouchLocationState.Pressed, x, y);
+            Frames(2);
+            Until(() => !button.IsPressed, 200, 16, realTime: true);
+            Touch(TouchLocationState.Released, x, y);
+            Frames(40);
         }
 
         public void Back()

@@ -17,8 +17,7 @@ namespace Tanks_Classic.Tests
             h.Tap(240, 370);
             h.WaitFor<ModeSelectionScreen>();
             h.Tap(240, 200);
-            h.WaitFor<TrialLevelSelectionScreen>();
-            h.Tap(352, 260);
+            h.TapButton(h.WaitFor<TrialLevelSelectionScreen>(), 2);
             GameplayScreen play = h.WaitFor<GameplayScreen>();
             h.Tap(240, 300);
             return play;
