@@ -23,10 +23,7 @@ namespace Tanks_Classic.Tests
             {
                 MenuTests.ToMainMenu(h);
                 Config.Control = ControlScheme.MIXED;
-                h.Tap(240, 370);
-                h.WaitFor<ModeSelectionScreen>();
-                h.Tap(240, 200);
-                h.WaitFor<TrialLevelSelectionScreen>();
+                MenuTests.OpenTrialList(h);
                 h.Tap(128, 260);
                 GameplayScreen play = h.WaitFor<GameplayScreen>();
                 Human player = GameHarness.Field<Human>(play, "player");

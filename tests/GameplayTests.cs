@@ -11,13 +11,9 @@ namespace Tanks_Classic.Tests
         /// <summary>From the main menu through mode selection to trial level 2, started.</summary>
         internal static GameplayScreen StartTrialLevel2(GameHarness h)
         {
-            h.Tap(240, 20);
-            h.WaitFor<MainMenuScreen>();
+            MenuTests.ToMainMenu(h);
             Config.TrialUnlockedLevels = 2;
-            h.Tap(240, 370);
-            h.WaitFor<ModeSelectionScreen>();
-            h.Tap(240, 200);
-            h.TapButton(h.WaitFor<TrialLevelSelectionScreen>(), 2);
+            h.TapButton(MenuTests.OpenTrialList(h), 2);
             GameplayScreen play = h.WaitFor<GameplayScreen>();
             h.Tap(240, 300);
             return play;

@@ -19,6 +19,15 @@ namespace Tanks_Classic.Tests
             return h.WaitFor<MainMenuScreen>();
         }
 
+        /// <summary>From the main menu through Play and Normal to the trial level list.</summary>
+        internal static TrialLevelSelectionScreen OpenTrialList(GameHarness h)
+        {
+            h.Tap(240, 370);
+            h.WaitFor<ModeSelectionScreen>();
+            h.Tap(240, 200);
+            return h.WaitFor<TrialLevelSelectionScreen>();
+        }
+
         static string Output(Action action)
         {
             TextWriter old = Console.Out;
@@ -73,10 +82,7 @@ namespace Tanks_Classic.Tests
             using (GameHarness h = new GameHarness())
             {
                 ToMainMenu(h);
-                h.Tap(240, 370);
-                h.WaitFor<ModeSelectionScreen>();
-                h.Tap(240, 200);
-                TrialLevelSelectionScreen list = h.WaitFor<TrialLevelSelectionScreen>();
+                TrialLevelSelectionScreen list = MenuTests.OpenTrialList(h);
 
                 h.Tap(352, 260);
                 Assert.False(GameHarness.Field<bool>(list, "loadNext"));

@@ -67,10 +67,7 @@ namespace Tanks_Classic.Tests
                 MenuTests.ToMainMenu(h);
                 Config.TrialUnlockedLevels = 10;
                 Config.Tanks[5] = false;
-                h.Tap(240, 370);
-                h.WaitFor<ModeSelectionScreen>();
-                h.Tap(240, 200);
-                TrialLevelSelectionScreen list = h.WaitFor<TrialLevelSelectionScreen>();
+                TrialLevelSelectionScreen list = MenuTests.OpenTrialList(h);
                 GameHarness.Drag(h, 240, 750, 150);
                 h.Frames(60);
                 h.TapButton(list, 10);
@@ -131,10 +128,7 @@ namespace Tanks_Classic.Tests
             {
                 MenuTests.ToMainMenu(h);
                 Config.TrialUnlockedLevels = 8;
-                h.Tap(240, 370);
-                h.WaitFor<ModeSelectionScreen>();
-                h.Tap(240, 200);
-                TrialLevelSelectionScreen list = h.WaitFor<TrialLevelSelectionScreen>();
+                TrialLevelSelectionScreen list = MenuTests.OpenTrialList(h);
                 foreach (int digit in new[] { 3, 1, 4, 1 }) h.TapButton(list, digit, hold: true);
                 h.TapButton(list, 2);
                 GameplayScreen play = h.WaitFor<GameplayScreen>(400);
