@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IO.IsolatedStorage;
 using Tanks_Classic.Utils;
 using Xunit;
@@ -19,12 +20,21 @@ namespace Tanks_Classic.Tests
                 if (storage.FileExists(name)) storage.DeleteFile(name);
         }
 
-        [Fact]
-        public void MissingFilesGiveTheDefaults()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MissingOrDamagedFilesGiveTheDefaults(bool damaged)
         {
             DeleteSaves();
+            if (damaged)
+            {
+                IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+                using (StreamWriter file = new StreamWriter(storage.CreateFile("datos")))
+                    file.Write("garbage\n\u0001\n12x\n");
+            }
             Config.Sound = false;
             Config.UnlockedLevels = 7;
+            Config.TrialUnlockedLevels = 5;
             Config.SurvivalScores[0] = 99;
 
             Config.CargarConfig();
@@ -33,9 +43,10 @@ namespace Tanks_Classic.Tests
             Assert.Equal(1, Config.UnlockedLevels);
             Assert.Equal(1, Config.TrialUnlockedLevels);
             Assert.Equal(ControlScheme.VIRTUAL_PAD, Config.Control);
-            Assert.Equal(new[] { true, true, true, true, false }, Config.Tanks[0..5]);
+            Assert.Equal(0, Config.BronzeMedalNumber);
             Assert.Equal(0, Config.SurvivalScores[0]);
             Assert.True(Config.IsTrial);
+            if (!damaged) Assert.Equal(new[] { true, true, true, true, false }, Config.Tanks[0..5]);
         }
 
         [Fact]

@@ -229,7 +229,7 @@ namespace Tanks_Classic.Utils
                     readLine(fich, out PlayerTankID);
 
                     //Intentos para trial
-                    readLine(fich, out TrialUnlockedLevels);
+                    readLine(fich, out TrialUnlockedLevels, 1);
 
                     //Forma de control
                     if (SaveGameVersion == 1.0f)
@@ -639,10 +639,10 @@ namespace Tanks_Classic.Utils
             bool success = true;
 
             try{
-                // A line that fails to parse, or is missing at the end of the file, leaves 0 from
-                // TryParse and still reports success; the default is used only if an exception is
-                // thrown.
-                Int32.TryParse(streamReader.ReadLine(), out resultado);
+                // A line that fails to parse, or is missing at the end of a damaged file, gives
+                // the default.
+                if (!Int32.TryParse(streamReader.ReadLine(), out resultado))
+                    resultado = defaultValue;
             }catch(SystemException){
                 resultado = defaultValue;
                 success = false;
@@ -665,7 +665,8 @@ namespace Tanks_Classic.Utils
             try
             {
                 // Parsing uses the current culture, the same as the float written by ToString.
-                float.TryParse(streamReader.ReadLine(), out resultado);
+                if (!float.TryParse(streamReader.ReadLine(), out resultado))
+                    resultado = defaultValue;
             }
             catch (SystemException)
             {
@@ -689,8 +690,9 @@ namespace Tanks_Classic.Utils
             try
             {
                 // Accepts "True" or "False" as written by bool.ToString; any other text gives
-                // false, so Sound defaults to true only if an exception is thrown.
-                bool.TryParse(streamReader.ReadLine(), out resultado);
+                // the default.
+                if (!bool.TryParse(streamReader.ReadLine(), out resultado))
+                    resultado = defaultValue;
             }
             catch (SystemException)
             {
@@ -713,7 +715,8 @@ namespace Tanks_Classic.Utils
 
             try
             {
-                long.TryParse(streamReader.ReadLine(), out resultado);
+                if (!long.TryParse(streamReader.ReadLine(), out resultado))
+                    resultado = defaultValue;
             }
             catch (SystemException)
             {
