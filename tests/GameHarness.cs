@@ -41,7 +41,8 @@ namespace Tanks_Classic.Tests
             Utils.Config.CargarConfig();
             Utils.Config.RestablecerConfig();
             Utils.Config.Mode = 0;
-            if (game == null)
+            bool starting = game == null;
+            if (starting)
             {
                 game = new TanksGame();
                 game.Components.Add(new PhoneStandIn(game));
@@ -51,7 +52,7 @@ namespace Tanks_Classic.Tests
             platform = typeof(Game).GetField("Platform", Any).GetValue(Game);
             pump = platform.GetType().GetMethod("SdlRunLoop", Any);
             keys = (List<Keys>)platform.GetType().GetField("_keys", Any).GetValue(platform);
-            if (Screens.Count == 1 && Top is SplashScreen)
+            if (starting)
                 Game.RunOneFrame();
             else
             {
