@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Tanks_Classic.Particles;
 using Tanks_Classic.PathFinding;
 using Xunit;
 
@@ -25,6 +29,70 @@ namespace Tanks_Classic.Tests
             PathFindingAlgorithm astar = new PathFindingAlgorithm(functions);
             Assert.True(astar.GeneratePath(functions.getAbsolutePos(from), functions.getAbsolutePos(to)));
             return astar.getBestPath().Select(functions.getPosXY).ToArray();
+        }
+
+        /// <summary>A few numbered nodes joined by one-way steps of given costs.</summary>
+        class Graph : PathFindingFunctions
+        {
+            readonly Dictionary<(int, int), int> steps = new Dictionary<(int, int), int>();
+            readonly int[] estimates;
+
+            public Graph(int[] estimates, params int[] fromToCost)
+            {
+                this.estimates = estimates;
+                for (int i = 0; i < fromToCost.Length; i += 3) steps[(fromToCost[i], fromToCost[i + 1])] = fromToCost[i + 2];
+            }
+
+            public int Heuristic(int idOrigin, int idDestiny) { return estimates[idOrigin]; }
+            public int Distance(int idOrigin, int idDestiny) { return steps[(idOrigin, idDestiny)]; }
+            public IEnumerable<int> GetNeighbours(int idNode) { return steps.Keys.Where(k => k.Item1 == idNode).Select(k => k.Item2); }
+        }
+
+        static int[] Cheapest(Graph graph, int goal)
+        {
+            PathFindingAlgorithm astar = new PathFindingAlgorithm(graph);
+            Assert.True(astar.GeneratePath(0, goal));
+            return astar.getBestPath().ToArray();
+        }
+
+        [Fact]
+        public void PathStaysCheapestWhenAKnownNodeGetsCheaper()
+        {
+            // Node 2, still open, gets cheaper through node 1 and must be expanded before goal 3.
+            Assert.Equal(new[] { 0, 1, 2, 3 }, Cheapest(new Graph(new int[4], 0, 1, 1, 0, 3, 5, 0, 2, 10, 1, 2, 1, 2, 3, 1), 3));
+
+            // Node 2, already expanded, gets cheaper through node 1; the saving reaches node 3 at
+            // its real step cost of 5, which still leaves the direct step to goal 4 cheaper.
+            Assert.Equal(new[] { 0, 4 }, Cheapest(new Graph(new[] { 0, 9, 0, 0, 0 }, 0, 1, 1, 0, 2, 4, 0, 4, 11, 2, 3, 5, 3, 4, 5, 1, 2, 1), 4));
+        }
+
+        [Fact]
+        public void EmittersKeepTheirRateEndWhenAllParticlesDieAndAttractionPulls()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                Texture2D pixel = h.Game.Content.Load<Texture2D>("Particles/pixel");
+                GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+
+                // 20 a second is one every 50 ms, that is one every fourth 16 ms frame.
+                ParticleSystem sparks = new ParticleSystem(h.Game, h.Manager.SpriteBatch, pixel);
+                sparks.maxParticles = 40;
+                sparks.emissionFrequency = 20;
+                sparks.emissionDuration = 1000;
+                sparks.particleLifeTime = 1500;
+                sparks.Initialize();
+                sparks.StartEmission();
+                for (int i = 0; i < 63; i++) sparks.Update(frame);
+                Assert.Equal(15, GameHarness.Field<List<Particle2D>>(sparks, "particleList").Count(p => !p.IsDead));
+                Assert.False(sparks.IsEmitting || sparks.IsOver);
+                for (int i = 0; i < 100; i++) sparks.Update(frame);
+                Assert.True(sparks.IsOver);
+
+                Particle2D spark = new Particle2D(h.Game, h.Manager.SpriteBatch, pixel);
+                spark.Initialize(Particle2DType.Atraction, Vector2.Zero, Vector2.Zero, new Vector2(100, 0), 1000, Vector2.Zero, 1, 1, Color.White, Color.White, 0, 0, 1000, 0, 0, 0);
+                spark.Update(frame);
+                Assert.True(GameHarness.Field<Vector2>(spark, "position").X > 0);
+            }
         }
 
         [Fact]

@@ -79,7 +79,6 @@ namespace Tanks_Classic.Particles
             waveAmplitude = amplitude;
             phase = initialphase;
             IsDead = false;
-            type = Particle2DType.Gravity;
         }
 
         public override void Draw(GameTime gameTime)

@@ -207,19 +207,17 @@ namespace Tanks_Classic.Particles
 
             if (this.IsEmitting)
             {
-                // TimeSpan.Milliseconds is the millisecond component (0 to 999), not the total.
-                // The countdown and the emission clock both advance by it.
-                this.timeout -= gameTime.ElapsedGameTime.Milliseconds;
+                // The countdown and the emission clock both advance by the whole frame time.
+                this.timeout -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
-                this.emissionTime += gameTime.ElapsedGameTime.Milliseconds;
+                this.emissionTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
                 if (this.timeout < 0)
                 {
                     int n, i;
-                    // n is the number of whole periods the countdown is overdue. With a 50 ms
-                    // period, a timeout of -120 gives n = 2. Between -1 and -(period-1), n is 0
-                    // and nothing is emitted yet.
-                    n = -this.timeout / this.emissionPeriod;
+                    // n is the number of emissions due: the one at zero plus each whole period
+                    // the countdown is overdue. With a 50 ms period, a timeout of -120 gives n = 3.
+                    n = -this.timeout / this.emissionPeriod + 1;
 
                     // Emission stops when the free list runs out, and the particles not emitted
                     // are dropped rather than queued. Each emitted particle restarts the countdown
@@ -290,7 +288,8 @@ namespace Tanks_Classic.Particles
             }
             else if(this.loop == false)
             {
-                if(this.particleList.Count == 0)
+                // The system is over once every particle of the pool is back on the free list.
+                if(this.unusedParticles.Count == this.particleList.Count)
                 {
                     this.IsOver = true;
                 }
@@ -324,6 +323,10 @@ namespace Tanks_Classic.Particles
         /// </summary>
         public bool LoadXML(string file)
         {
+            // The file is loaded before the culture changes, so a missing or malformed file
+            // leaves the thread's culture as it was.
+            XDocument xDoc = XDocument.Load(file);
+
             // Force EN culture
             CultureInfo actual = Thread.CurrentThread.CurrentCulture;
             // Under en-US, float.TryParse reads "." as the decimal separator whatever the phone's
@@ -331,8 +334,6 @@ namespace Tanks_Classic.Particles
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us"); 
             
             bool allAttributesOk = true;
-
-            XDocument xDoc = XDocument.Load(file);
 
             allAttributesOk &= parseTagValue(xDoc, "maxParticles", out this.maxParticles,0); // Valid range 0+
             allAttributesOk &= parseTagValue(xDoc, "emissionDuration", out this.emissionDuration,0); // Valid range 0+
@@ -403,7 +404,7 @@ namespace Tanks_Classic.Particles
             allAttributesOk &= parseTagValue(xDoc, "particleRandomWavePhase", out this.particleRandomWavePhase, true);
             
             Thread.CurrentThread.CurrentCulture = actual;
-            return true;
+            return allAttributesOk;
         }
 
         #region Private Methods

@@ -176,6 +176,7 @@ namespace Tanks_Classic.PathFinding
                     oChild.Parent = node;
                     oChild.G = tentativeG;
                     oChild.F = tentativeG + oChild.H;
+                    openList.Sort((Node n1, Node n2) => n1.F.CompareTo(n2.F));
                 }
             }
             else if((oChild = CheckClosedList(tentativeID))!=null)
@@ -190,6 +191,7 @@ namespace Tanks_Classic.PathFinding
                     // A closed node that got cheaper may already parent other nodes, so the saving
                     // is pushed down its subtree.
                     this.UpdateParents(oChild);
+                    openList.Sort((Node n1, Node n2) => n1.F.CompareTo(n2.F));
                 }
             }
             else
@@ -217,11 +219,10 @@ namespace Tanks_Classic.PathFinding
             {
                 oChild = node.Children[i];
                 
-                // Children are tested and updated with a step cost of 1 here, while propagation
-                // below uses functions.Distance for the new G.
-                if( tentativeG+1 < oChild.G )
+                // Children are tested and updated with the real step cost, as in propagation below.
+                if( tentativeG + functions.Distance(node.Number, oChild.Number) < oChild.G )
                 {                    
-                    oChild.G = tentativeG + 1;
+                    oChild.G = tentativeG + functions.Distance(node.Number, oChild.Number);
                     oChild.F = oChild.G + oChild.H;
                     oChild.Parent = node;
                     propStack.Push(oChild);
@@ -237,7 +238,7 @@ namespace Tanks_Classic.PathFinding
                     for (int i = 0; i < numChildren; i++)
                     {
                         oChild = newNode.Children[i];
-                        if (newNode.G + 1 < oChild.G)
+                        if (newNode.G + functions.Distance(newNode.Number, oChild.Number) < oChild.G)
                         {
                             oChild.G = newNode.G + functions.Distance(newNode.Number, oChild.Number);
                             oChild.F = oChild.G + oChild.H;
