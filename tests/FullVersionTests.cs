@@ -52,6 +52,13 @@ namespace Tanks_Classic.Tests
             Config.BronzeMedals[1] = true;
             LevelSelectionScreen list = OpenMode(0);
             List<Button> buttons = GameHarness.Field<List<Button>>(list, "buttonList");
+
+            // The list scrolls with an upward swipe and back with a downward one.
+            GameHarness.Drag(h, 240, 700, 300);
+            Assert.True(GameHarness.Field<float>(list, "offset") < -300);
+            GameHarness.Drag(h, 240, 200, 700);
+            h.Until(() => GameHarness.Field<float>(list, "speed") == 0 && GameHarness.Field<float>(list, "offset") == 0);
+
             Assert.Equal(50, buttons.Count);
             Assert.True(buttons[0].Medal1 && !buttons[1].Medal1);
             Assert.Equal(3, buttons.Count(b => !b.IsLocked));

@@ -71,14 +71,30 @@ namespace Tanks_Classic.Tests
         /// <summary>The keys held down on the desktop's keyboard.</summary>
         public List<Keys> HeldKeys { get { return keys; } }
 
-        public static T Field<T>(object owner, string name)
+        static FieldInfo FindField(object owner, string name)
         {
             for (Type t = owner.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, Any);
-                if (f != null) return (T)f.GetValue(owner);
+                if (f != null) return f;
             }
             throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)FindField(owner, name).GetValue(owner);
+        }
+
+        public static void SetField(object owner, string name, object value)
+        {
+            FindField(owner, name).SetValue(owner, value);
+        }
+
+        /// <summary>Calls a method that the program keeps to itself.</summary>
+        public static void Call(object owner, string name, params object[] args)
+        {
+            owner.GetType().GetMethod(name, Any).Invoke(owner, args);
         }
 
         public void Frames(int count, int ms = 16)

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Tanks_Classic.Utils;
@@ -55,6 +57,75 @@ namespace Tanks_Classic.Tests
                 Assert.Equal(3, Config.TrialUnlockedLevels);
                 Config.CargarConfig();
                 Assert.Equal(3, Config.TrialUnlockedLevels);
+            }
+        }
+
+        /// <summary>Puts the tank at the start of the given route.</summary>
+        static void SetRoute(Tank tank, params Point[] route)
+        {
+            List<Point> path = GameHarness.Field<List<Point>>(tank, "path");
+            path.Clear();
+            path.AddRange(route);
+            GameHarness.SetField(tank, "actualRoutePosition", 0);
+        }
+
+        [Fact]
+        public void AStalledTankWaitsBeforeBackingUpAndBacksOntoTheTileItIsOn()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                GameplayScreen play = StartTrialLevel2(h);
+                Human player = GameHarness.Field<Human>(play, "player");
+                Level level = GameHarness.Field<Level>(play, "level");
+                Tank tank = player.Tank;
+                GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+
+                // One decision tick without moving is no reason yet to back up.
+                DumbTank dumb = new DumbTank(h.Game, tank, player, level);
+                GameHarness.SetField(dumb, "onRoute", true);
+                GameHarness.SetField(dumb, "lastPosition", tank.RealPosition);
+                GameHarness.Call(dumb, "UpdateTank", frame);
+                Assert.False(tank.TurnBack);
+
+                // Backing up from the start tile leaves the tank, and its logic position, there.
+                Point start = tank.LogicPosition;
+                SetRoute(tank, start, new Point(start.X, start.Y - 1));
+                tank.hasToReroute = false;
+                tank.TurnBack = true;
+                tank.CurrentState = TankState.Moving;
+                for (int i = 0; i < 200 && tank.TurnBack; i++) tank.Update(frame);
+                Assert.Equal(TankState.Idle, tank.CurrentState);
+                Assert.Equal(start, Functions.vector2Point(tank.RealPosition));
+                Assert.Equal(start, tank.LogicPosition);
+            }
+        }
+
+        [Fact]
+        public void ADumbEnemyKeepsChasingThePlayerItSees()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                GameplayScreen play = StartTrialLevel2(h);
+                Human player = GameHarness.Field<Human>(play, "player");
+                AI computer = GameHarness.Field<AI>(play, "computer");
+                Level level = GameHarness.Field<Level>(play, "level");
+                h.Until(() => computer.ActiveTanks + computer.ActiveBonusTanks > 0, 800);
+                Tank enemy = computer.GetEnemyTank();
+                GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+
+                // Past its first reroute delay, an enemy on its way down from the entrance sees
+                // the player two tiles below.
+                DumbTank dumb = new DumbTank(h.Game, enemy, player, level);
+                Point door = enemy.LogicPosition, below = new Point(door.X, door.Y + 1), seen = new Point(door.X, door.Y + 2);
+                SetRoute(enemy, door, below);
+                GameHarness.SetField(enemy, "<Direction>k__BackingField", GameConstants.DOWN);
+                GameHarness.SetField(player.Tank, "tankPosition", seen);
+                GameHarness.SetField(dumb, "rerouteTimeout", -1);
+                GameHarness.Call(dumb, "UpdateTank", frame);
+                Assert.Equal(seen, enemy.tankObjective);
+
+                dumb.Update(frame);
+                Assert.Equal(seen, enemy.tankObjective);
             }
         }
 

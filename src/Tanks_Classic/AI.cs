@@ -480,12 +480,11 @@ namespace Tanks_Classic
 
         void DrawDecals(GameTime gameTime)
         {
-            // Draws all 30 slots, so unused slots show a mark at the zero vector until they are
-            // filled.
+            // Unused slots still hold the zero vector and are skipped until a wreck fills them.
             foreach (var decalV in tankDecalList)
             {
-
-                spriteBatch.Draw(decalTexture, decalV, Color.White * .8f);
+                if (decalV != Vector2.Zero)
+                    spriteBatch.Draw(decalTexture, decalV, Color.White * .8f);
             }
         }
 

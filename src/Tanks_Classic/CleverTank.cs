@@ -35,6 +35,7 @@ namespace Tanks_Classic
             fireTimeout = DEFAULT_FIRE_TIMEOUT;
             rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
             idleTimeout = DEFAULT_IDLE_TIMEOUT;
+            stuckTimeout = STUCK_TIMEOUT;
 
             onRoute = false;
             rerouteImmediatly = false;
@@ -91,8 +92,8 @@ namespace Tanks_Classic
                     Tank.tankObjective = player.Tank.LogicPosition;
                     onRoute = false;
                     rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
-                    // stuckTimeout starts at 0, so this first drop already makes it negative and
-                    // sets TurnBack on the first stuck tick.
+                    // stuckTimeout starts at STUCK_TIMEOUT, so TurnBack is set only once stalls
+                    // have used it up.
                     stuckTimeout -= gameTime.ElapsedGameTime.Milliseconds;
                     if (stuckTimeout < 0)
                     {

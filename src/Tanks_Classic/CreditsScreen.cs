@@ -232,6 +232,7 @@ namespace Tanks_Classic
                     // go keeps the fling going. A zero-millisecond frame would divide by zero
                     // here.
                     speed = (offset - offsetAnterior) / (float)gameTime.ElapsedGameTime.Milliseconds;
+                    offsetAnterior = offset;
 
                     // Clamped to ±3 px/ms so a quick flick cannot jump past the whole list.
                     if (speed > 3)

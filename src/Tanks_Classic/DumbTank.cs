@@ -26,6 +26,7 @@ namespace Tanks_Classic
             fireTimeout = DEFAULT_FIRE_TIMEOUT;
             rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
             idleTimeout = DEFAULT_IDLE_TIMEOUT;
+            stuckTimeout = STUCK_TIMEOUT;
             onRoute = false;
             rerouteImmediatly = false;
         }
@@ -103,7 +104,9 @@ namespace Tanks_Classic
                     // On seeing the player, the tank heads for the player's current tile and drops
                     // its route, which lets the reroute timer pick a new goal later.
                     Tank.tankObjective = player.Tank.LogicPosition;
+                    Tank.hasToReroute = true;
                     onRoute = false;
+                    rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
                     if (FireEnabled)
                     {
                         Tank.Fire();

@@ -237,7 +237,7 @@ namespace Tanks_Classic
             // The first line shows surviving/used tanks and the second a percentage of the ones
             // used. Callers pass only tanks with numberused nonzero, which keeps this division
             // defined.
-            MenuText s = new MenuText(ScreenManager.Game, ScreenManager.SpriteBatch, (numberused - numberwasted) + "/" + numberused + "\n" + ((numberused - numberwasted) * 100 / numberused).ToString("F1") + "%", font, Utils.Config.HudColor, 1f, new Vector2(120 + pos, yPos + 20), false);
+            MenuText s = new MenuText(ScreenManager.Game, ScreenManager.SpriteBatch, (numberused - numberwasted) + "/" + numberused + "\n" + ((numberused - numberwasted) * 100f / numberused).ToString("F1") + "%", font, Utils.Config.HudColor, 1f, new Vector2(120 + pos, yPos + 20), false);
             textList.Add(s);
             if (columna != 0)
             {
@@ -366,6 +366,7 @@ namespace Tanks_Classic
                     // 16 ms gives about 1.9. It is clamped to plus or minus 3 so a flick cannot
                     // throw the list too far.
                     speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                    offsetAnterior = offset;
                     if (speed > 3)
                     {
                         speed = 3;

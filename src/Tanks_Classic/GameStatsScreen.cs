@@ -763,6 +763,7 @@ namespace Tanks_Classic
                         // since the last drag sample. It is clamped to ±3 so one fast flick cannot
                         // throw the list far past its content.
                         speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                        offsetAnterior = offset;
 
                         if (speed > 3)
                             speed = 3;
@@ -916,6 +917,7 @@ namespace Tanks_Classic
                     {
                         pressedButton.FingerUp();
                         pressedButton = null;
+                        loadNext = false;
                     }
                 }
             }

@@ -487,6 +487,7 @@ namespace Tanks_Classic
                 // Speed is in pixels per millisecond of this frame, clamped to ±3 so a quick flick
                 // cannot fling the page too far.
                 speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                offsetAnterior = offset;
 
                 if (speed > 3)
                 {

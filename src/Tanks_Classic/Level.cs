@@ -89,8 +89,8 @@ namespace Tanks_Classic
             levelTextureName = xdoc.Document.Descendants("TileSet").First().Value;
 
             // Only the first NumIAStartPoints AI start tiles are recorded. Extra ones stay in the
-            // map as plain tiles. If the map has fewer, the unfilled slots keep the default
-            // Point(0, 0) and can still be picked by GetRandomIAStartPoint.
+            // map as plain tiles. If the map has fewer, the count drops to the ones found, so an
+            // unfilled slot is never picked by GetRandomIAStartPoint.
             if (Int32.TryParse(xdoc.Document.Descendants("IAStartPoints").First().Value, out NumIAStartPoints))
             {
 
@@ -152,6 +152,7 @@ namespace Tanks_Classic
                     levelMap[x, y] = tileID;
                 }
             }
+            NumIAStartPoints = iacount;
 
             return true;
         }

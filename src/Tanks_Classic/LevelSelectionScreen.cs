@@ -81,7 +81,7 @@ namespace Tanks_Classic
         public LevelSelectionScreen()
         {
             this.EnabledGestures = GestureType.DoubleTap |
-                                                (GestureType.HorizontalDrag | GestureType.Flick);
+                                                (GestureType.VerticalDrag | GestureType.Flick);
 
             //pone el color de la pantalla al blanco o al negro dependiendo de si está seleccionado en el menú de configuración
             textColor = Utils.Config.HudColor;
@@ -262,6 +262,7 @@ namespace Tanks_Classic
                     // Speed comes from the last drag step over this frame's time, giving the flick
                     // momentum once the finger lifts.
                     speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                    offsetAnterior = offset;
                     if (speed > 3)
                         speed = 3;
                     else if (speed < -3)
@@ -392,7 +393,7 @@ namespace Tanks_Classic
             foreach (GestureSample gest in input.Gestures)
             {
                 #region Si hay dragging
-                if (gest.GestureType == GestureType.HorizontalDrag)
+                if (gest.GestureType == GestureType.VerticalDrag)
                 {
                     //Aprieta el primer dedo sobre la pantalla de selección
                     if (!dragging)

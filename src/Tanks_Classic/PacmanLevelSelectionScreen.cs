@@ -184,6 +184,7 @@ namespace Tanks_Classic {
                     // Speed is in pixels per millisecond and is capped at 3 either way. A frame
                     // with 0 elapsed milliseconds would divide by zero here.
                     speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                    offsetAnterior = offset;
 
                     if (speed > 3) {
                         speed = 3;

@@ -1189,7 +1189,7 @@ namespace Tanks_Classic
 							this.TurnBack = false;
 							this.realTankPosition = this.getRealPositionFromPoint(currentRoutePosition);
 							actualRoutePosition++;
-							this.tankPosition = this.path[actualRoutePosition];
+							this.tankPosition = currentRoutePosition;
 
 							// the step back is done, change tank
 							// status to idle and reset stuff

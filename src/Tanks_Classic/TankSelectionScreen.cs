@@ -161,6 +161,7 @@ namespace Tanks_Classic
                     // Speed is pixels per millisecond of drag, clamped to ±3 so a fast flick can't
                     // throw the list too far.
                     speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                    offsetAnterior = offset;
                     if (speed > 3)
                     {
                         speed = 3;

@@ -28,6 +28,7 @@ namespace Tanks_Classic
             fireTimeout = DEFAULT_FIRE_TIMEOUT;
             rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
             idleTimeout = DEFAULT_IDLE_TIMEOUT;
+            stuckTimeout = STUCK_TIMEOUT;
             onRoute = false;
             rerouteImmediatly = false;
             caution = false;
@@ -84,8 +85,8 @@ namespace Tanks_Classic
                     onRoute = false;
                     rerouteTimeout = DEFAULT_REROUTE_TIMEOUT;
                     
-                    // stuckTimeout starts at zero and is never reset, so the first stuck check
-                    // already goes negative and sets TurnBack.
+                    // stuckTimeout starts at STUCK_TIMEOUT and is never reset, so TurnBack is set
+                    // once stalls have used it up, and on every stall after that.
                     stuckTimeout -= gameTime.ElapsedGameTime.Milliseconds; 
                     if (stuckTimeout < 0)
                     {

@@ -196,6 +196,7 @@ namespace Tanks_Classic
                         // frame. It is kept within ±3 and used as the fling velocity after
                         // release. If a frame reports 0 ms elapsed, the division is by zero.
                         speed = (offset - offsetAnterior) / gameTime.ElapsedGameTime.Milliseconds;
+                        offsetAnterior = offset;
 
                         if (speed > 3)
                             speed = 3;
