@@ -500,6 +500,7 @@ namespace Tanks_Classic.Utils
 
             //Datos adicionales del juego (solo de configuracion del archivo principal)
             HudColor = Color.White;
+            BackgroundColor = new Color(24, 24, 24);
             RestablecerSurvivalData();
 
             //Guardamos configuración
@@ -828,7 +829,8 @@ namespace Tanks_Classic.Utils
         for (int i = 0; i < 6; ++i)
         {
             //Cada mundo contiene 8 niveles
-            if (!RetroUnlockedWorlds[i] && (UnlockedLevels >= ((i + 1) * 8 + 1) ))
+            // The last world holds levels 41 to 50, so it is complete only once level 50 is won.
+            if (!RetroUnlockedWorlds[i] && (UnlockedLevels >= (i == 5 ? 51 : (i + 1) * 8 + 1) ))
             {
                 ModeRetroUnlocked = true;
                 RetroUnlockedWorlds[i] = true;

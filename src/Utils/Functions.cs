@@ -96,8 +96,8 @@ namespace Tanks_Classic.Utils
         }
 
         /// <summary>
-        /// Acos only returns 0 to π, so directions with negative Y come back as their mirror above
-        /// the X axis.
+        /// Acos only returns 0 to π, so directions with negative Y take its negative, the inverse
+        /// of getVectorFromAngle.
         /// </summary>
         public static float getAngleFromVector(Vector2 vector)
         {
@@ -105,7 +105,7 @@ namespace Tanks_Classic.Utils
 
             if (vector.X != 0)
             {
-                return (float)Math.Acos(vector.X);
+                return (float)(vector.Y < 0 ? -Math.Acos(vector.X) : Math.Acos(vector.X));
             }
             else // X = 0
             {
