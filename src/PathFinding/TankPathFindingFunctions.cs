@@ -3,6 +3,7 @@ using System.Collections;
 using Microsoft.Xna.Framework;
 using System;
 using Tanks_Classic;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic.PathFinding
 {
@@ -65,12 +66,12 @@ namespace Tanks_Classic.PathFinding
         public Point getPosXY(int idNodo)
         {
             // Example: id 37 is column 7, row 3. This holds only while ids are not negative.
-            return new Point(idNodo % 10, idNodo / 10);
+            return new Point(idNodo % GameConstants.LEVEL_COLUMNS, idNodo / GameConstants.LEVEL_COLUMNS);
         }
 
         public int getAbsolutePos(Point node)
         {
-            return (10 * node.Y) + node.X;
+            return (GameConstants.LEVEL_COLUMNS * node.Y) + node.X;
         }
 
         bool ValidatePoint(Point point)

@@ -83,7 +83,7 @@ namespace Tanks_Classic
 
             State = 0;
             fadeOut = false;
-            FadeTimeout = 2000;
+            FadeTimeout = Utils.GameConstants.MAX_FADE_TIMEOUT;
 
             rand = new Random();
         }
@@ -122,10 +122,10 @@ namespace Tanks_Classic
             TankProperties playerProperties = TankProperties.getPlayerProperties(Utils.Config.PlayerTankID);
             tankTexture = Load<Texture2D>(playerProperties.TankTexture);
             tankColor = playerProperties.Color;
-            playerTank = new Animaciones.Animacion(tankTexture, "tanque", 0.03f, true, 48, 48);
+            playerTank = new Animaciones.Animacion(tankTexture, "tanque", 0.03f, true, Utils.GameConstants.TILE_SIZE, Utils.GameConstants.TILE_SIZE);
             float animSpeed = 0.08f;
             if (playerProperties.SlowAnimation) animSpeed = 0.12f;
-            playerTank = new Animaciones.Animacion(tankTexture, "tank", animSpeed, false, 48, 48);
+            playerTank = new Animaciones.Animacion(tankTexture, "tank", animSpeed, false, Utils.GameConstants.TILE_SIZE, Utils.GameConstants.TILE_SIZE);
             playerTank.SetAnimacion(0, true);
             playerTank.Play();
             //Títulos            
@@ -373,7 +373,7 @@ namespace Tanks_Classic
             {
                 // Example: with 500 ms left, the opacity is 1 - 500/2000 = 0.75. It reaches 1, an
                 // opaque overlay, just as the screen exits.
-                float opacity = 1.0f - ((float)FadeTimeout / 2000.0f);
+                float opacity = 1.0f - ((float)FadeTimeout / Utils.GameConstants.MAX_FADE_TIMEOUT);
                 ScreenManager.SpriteBatch.Draw(squareTexture, new Rectangle(0, 0, 480, 800), Utils.Config.BackgroundColor * opacity);
             }
 

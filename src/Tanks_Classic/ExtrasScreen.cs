@@ -103,7 +103,7 @@ namespace Tanks_Classic
             // Entries go in two columns. columna is reset before each grid so every grid starts in
             // the left column.
             columna = 0;
-            for (int i = 0; i < 40; i++)
+            for (int i = 0; i < Utils.GameConstants.ENEMY_TANKS; i++)
             {
                 if (Utils.Config.TanksDestroyed[i] != 0)
                 {
@@ -120,7 +120,7 @@ namespace Tanks_Classic
             yPos += 15;
             AddText("Surviving/Total");
             columna = 0;
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < Utils.GameConstants.PLAYER_TANKS; i++)
             {
                 if (Utils.Config.UsedTanks[i] != 0)
                 {
@@ -132,7 +132,7 @@ namespace Tanks_Classic
             yPos += 30;
             AddSubtitle("Items: ");
             columna = 0;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Utils.GameConstants.ITEM_TYPES; i++)
             {
                 AddItemStat(i, Utils.Config.ItemsPickedUp[i]);
             }
@@ -143,10 +143,10 @@ namespace Tanks_Classic
             AddTitle("Progress");            
             AddSubtitle("Completed Levels");
             // UnlockedLevels is shown minus one as the number of completed levels, out of 50.
-            AddText("Campaign: " + (Utils.Config.UnlockedLevels - 1) + "/" + 50);
+            AddText("Campaign: " + (Utils.Config.UnlockedLevels - 1) + "/" + Utils.GameConstants.LEVEL_NUMBER);
             if (Utils.Config.ModePacWarsUnlocked)
             {
-                AddText("Pac-Wars Mode: " + Utils.Config.PacWarsUnlockedLevels + "/" + 10);
+                AddText("Pac-Wars Mode: " + Utils.Config.PacWarsUnlockedLevels + "/" + Utils.GameConstants.PAC_LEVEL_NUMBER);
             }
             AddSubtitle("Medals");
             // The placeholder line appears only when all three medal counts are zero. Otherwise
@@ -213,9 +213,9 @@ namespace Tanks_Classic
             string message;
             switch (medal)
             {
-                case 0: message = "Bronze Medals: " + Utils.Config.BronzeMedalNumber + "/" + 50; break;
-                case 1: message = "Silver Medals: " + Utils.Config.SilverMedalNumber + "/" + 50; break;
-                case 2: message = "Gold Medals: " + Utils.Config.GoldMedalNumber + "/" + 50; break;
+                case 0: message = "Bronze Medals: " + Utils.Config.BronzeMedalNumber + "/" + Utils.GameConstants.LEVEL_NUMBER; break;
+                case 1: message = "Silver Medals: " + Utils.Config.SilverMedalNumber + "/" + Utils.GameConstants.LEVEL_NUMBER; break;
+                case 2: message = "Gold Medals: " + Utils.Config.GoldMedalNumber + "/" + Utils.GameConstants.LEVEL_NUMBER; break;
                 default: message = ""; break;
             }
             MenuText t = new MenuText(ScreenManager.Game, ScreenManager.SpriteBatch, message, font, Utils.Config.HudColor, 1f, new Vector2(110, yPos), false);

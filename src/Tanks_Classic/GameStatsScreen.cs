@@ -181,7 +181,7 @@ namespace Tanks_Classic
 
             // Enemy tank types are indexed 0-39. Types with no kills are skipped, so the grid
             // holds only types that were destroyed.
-            for(int i=0; i<40; i++)
+            for(int i=0; i<Utils.GameConstants.ENEMY_TANKS; i++)
             {
                 if (Utils.Config.Stats.EnemyTanksDestroyed[i] != 0)
                 {
@@ -300,8 +300,8 @@ namespace Tanks_Classic
             // Continue Button
             bool cont = false;
 
-            // Level groups of eight. For example, level 17 gives 17 / 8 = 2. The check world < 6
-            // keeps the index inside the first six entries of the unlocked-world arrays.
+            // Level groups of eight. For example, level 17 gives 17 / 8 = 2. The check against
+            // WORLD_NUMBER keeps the index inside the first six entries of the unlocked-world arrays.
             int world = (Utils.Config.Stats.Level ) / 8;
 
             // A trial win always offers Continue. The full game allows it only in mode 0, or when
@@ -317,19 +317,19 @@ namespace Tanks_Classic
                     cont = true;
                 }
                 else
-                    if (Utils.Config.Mode == 1 && Utils.Config.Stats.Victory && world < 6
+                    if (Utils.Config.Mode == 1 && Utils.Config.Stats.Victory && world < Utils.GameConstants.WORLD_NUMBER
                         && Utils.Config.RetroUnlockedWorlds[world])
                     {
                         cont = true;
                     }
                     else
-                        if (Utils.Config.Mode == 2 && Utils.Config.Stats.Victory && world < 6
+                        if (Utils.Config.Mode == 2 && Utils.Config.Stats.Victory && world < Utils.GameConstants.WORLD_NUMBER
                             && Utils.Config.NightmareUnlockedWorlds[world])
                         {
                             cont = true;
                         }
                         else
-                            if (Utils.Config.Mode == 3 && Utils.Config.Stats.Victory && Utils.Config.Stats.Level < 10)
+                            if (Utils.Config.Mode == 3 && Utils.Config.Stats.Victory && Utils.Config.Stats.Level < Utils.GameConstants.PAC_LEVEL_NUMBER)
                             {
                                 cont = true;
                             }
@@ -689,7 +689,7 @@ namespace Tanks_Classic
 
                             // A trial that wins level 10 goes to the purchase screen instead of a
                             // further level.
-                            if (Utils.Config.IsTrial && Utils.Config.Stats.Level == 10)
+                            if (Utils.Config.IsTrial && Utils.Config.Stats.Level == Utils.GameConstants.TRIAL_LEVEL_NUMBER)
                             {
                                 ScreenManager.AddScreen(new PurchaseScreen(), null);
                                 MotorSonido.Instance.StopMusic();
@@ -698,7 +698,7 @@ namespace Tanks_Classic
                             {
                                 // Level 50 in normal mode ends with the end screen rather than
                                 // loading level 51.
-                                if (modenext == GameMode.NORMAL && Utils.Config.Stats.Level == 50)
+                                if (modenext == GameMode.NORMAL && Utils.Config.Stats.Level == Utils.GameConstants.LEVEL_NUMBER)
                                     ScreenManager.AddScreen(new EndScreen(), null);
                                 else
                                 {

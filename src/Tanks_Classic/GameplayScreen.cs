@@ -226,7 +226,7 @@ namespace Tanks_Classic
             }
             medalTexture = Load<Texture2D>("Textures/Menu/medals");
 
-            animacionArrow = new Animacion(arrowTexture, "flechaRoja", 0.4f, true, 48, 48);
+            animacionArrow = new Animacion(arrowTexture, "flechaRoja", 0.4f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
             animacionArrow.Play();
             animacionTap = new Animacion(tapGestureTexture, "tap", 0.8f, true, tapGestureTexture.Height, 66);
             animacionTap.Play();
@@ -630,23 +630,23 @@ namespace Tanks_Classic
                 //New HUD with D-Pad
                 if (player.UpPressed)
                 {
-                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(10, 658), new Rectangle(144, 0, 135, 135), Microsoft.Xna.Framework.Color.White);
+                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.DPAD_LEFT, GameConstants.DPAD_TOP), new Rectangle(144, 0, 135, 135), Microsoft.Xna.Framework.Color.White);
                 }
                 else if (player.RightPressed)
                 {
-                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(10, 658), new Rectangle(288, 0, 135, 135), Color.White);
+                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.DPAD_LEFT, GameConstants.DPAD_TOP), new Rectangle(288, 0, 135, 135), Color.White);
                 }
                 else if (player.DownPressed)
                 {
-                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(10, 658), new Rectangle(432, 0, 135, 135), Color.White);
+                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.DPAD_LEFT, GameConstants.DPAD_TOP), new Rectangle(432, 0, 135, 135), Color.White);
                 }
                 else if (player.LeftPressed)
                 {
-                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(10, 658), new Rectangle(576, 0, 135, 135), Color.White);
+                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.DPAD_LEFT, GameConstants.DPAD_TOP), new Rectangle(576, 0, 135, 135), Color.White);
                 }
                 else
                 {
-                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(10, 658), new Rectangle(0, 0, 135, 135), Microsoft.Xna.Framework.Color.White);
+                    ScreenManager.SpriteBatch.Draw(dPadTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.DPAD_LEFT, GameConstants.DPAD_TOP), new Rectangle(0, 0, 135, 135), Microsoft.Xna.Framework.Color.White);
                 }
 
                 if (Config.Mode != 4)
@@ -678,12 +678,12 @@ namespace Tanks_Classic
                 if (player.Tank != null)
                     for (int x = 0; x < player.Tank.Properties.Hits; x++)
                     {
-                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(190 + (x * 25), 712), dColor);
+                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_PLAYER_LIVES_LEFT_VPAD + (x * 25), GameConstants.HUD_PLAYER_LIVES_TOP_VPAD), dColor);
                     }
                 else
                     for (int x = 0; x < 3; x++)
                     {
-                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(190 + (x * 25), 712), dColor);
+                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_PLAYER_LIVES_LEFT_VPAD + (x * 25), GameConstants.HUD_PLAYER_LIVES_TOP_VPAD), dColor);
                     }
 
 
@@ -693,20 +693,20 @@ namespace Tanks_Classic
                 if (player.Tank != null)
                     for (int x = 0; x < player.Tank.Properties.Hits; x++)
                     {
-                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(30 + (x * 25), 726), dColor);
+                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_HITS_LEFT + (x * 25), GameConstants.HUD_HITS_TOP), dColor);
                     }
                 else
                     for (int x = 0; x < 3; x++)
                     {
-                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(30 + (x * 25), 726), dColor);
+                        ScreenManager.SpriteBatch.Draw(hitTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_HITS_LEFT + (x * 25), GameConstants.HUD_HITS_TOP), dColor);
                     }
                 DrawString(hudFont, "Shield", new Microsoft.Xna.Framework.Vector2(10, 691), textColor);
 
                 if (Config.Mode != 4)
                 {
                     DrawString(hudFont, "Level " + levelNumber, new Microsoft.Xna.Framework.Vector2(340, 691), textColor);
-                    ScreenManager.SpriteBatch.Draw(enemiesIconTexture, new Microsoft.Xna.Framework.Vector2(360, 726), dColor);
-                    DrawString(hudFont, "x" + computer.TanksNumber, new Microsoft.Xna.Framework.Vector2(402, 726), textColor);
+                    ScreenManager.SpriteBatch.Draw(enemiesIconTexture, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_ENEMY_LEFT, GameConstants.HUD_ENEMY_TOP), dColor);
+                    DrawString(hudFont, "x" + computer.TanksNumber, new Microsoft.Xna.Framework.Vector2(GameConstants.HUD_ENEMY_LIVES_LEFT, GameConstants.HUD_ENEMY_LIVES_TOP), textColor);
                 }
                 else
                 {
@@ -736,23 +736,23 @@ namespace Tanks_Classic
                 fireColor = Color.Red;
             }
 
-            int fireX;
+            float fireX;
             // The fire button moves right when the virtual pad takes the left side of the panel.
             if (Config.Control == ControlScheme.VIRTUAL_PAD)
             {
-                fireX = 365;
+                fireX = GameConstants.FIRE_BUTTON_LEFT_VPAD;
             }
             else
             {
-                fireX = 192;
+                fireX = GameConstants.FIRE_BUTTON_LEFT;
             }
 
 
             // The fire texture holds two 96-pixel frames: released at x 0 and pressed at x 96.
             if (!player.FireButtonPressed)
-                ScreenManager.SpriteBatch.Draw(fireButtonTexture, new Microsoft.Xna.Framework.Vector2(fireX, 675), new Rectangle(0, 0, 96, 96), fireColor);
+                ScreenManager.SpriteBatch.Draw(fireButtonTexture, new Microsoft.Xna.Framework.Vector2(fireX, GameConstants.FIRE_BUTTON_TOP), new Rectangle(0, 0, 96, 96), fireColor);
             else
-                ScreenManager.SpriteBatch.Draw(fireButtonTexture, new Microsoft.Xna.Framework.Vector2(fireX, 675), new Rectangle(96, 0, 96, 96), fireColor);
+                ScreenManager.SpriteBatch.Draw(fireButtonTexture, new Microsoft.Xna.Framework.Vector2(fireX, GameConstants.FIRE_BUTTON_TOP), new Rectangle(96, 0, 96, 96), fireColor);
 
             if ((player.Tank != null) && (Config.Control != ControlScheme.VIRTUAL_PAD))
             {

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Audio;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {
@@ -294,44 +295,44 @@ namespace Tanks_Classic
                             {
                                 if (gSample.Delta.Y > 0) //abajo
                                 {
-                                    double direction = Math.PI / 2;
+                                    float direction = GameConstants.DOWN;
                                     if (Tank.CurrentState == TankState.Idle)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.CurrentState = TankState.Rotating;
 
                                     }
                                     else if (Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.ChangeRotation();
 
                                     }
                                     else if (Tank.CurrentState == TankState.Moving || Tank.CurrentState == TankState.Stopping)
                                     {
-                                        Tank.futureDirectionObjective = (float)direction;
+                                        Tank.futureDirectionObjective = direction;
                                         Tank.CurrentState = TankState.Stopping;
                                         Tank.StopTurn = true;
                                     }
                                 }
                                 else if (gSample.Delta.Y < 0) //arriba
                                 {
-                                    double direction = -1 * Math.PI / 2;
+                                    float direction = GameConstants.UP;
                                     if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.CurrentState = TankState.Rotating;
 
                                     }
                                     else if (Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.ChangeRotation();
 
                                     }
                                     else if (Tank.CurrentState == TankState.Moving || Tank.CurrentState == TankState.Stopping)
                                     {
-                                        Tank.futureDirectionObjective = (float)direction;
+                                        Tank.futureDirectionObjective = direction;
                                         Tank.CurrentState = TankState.Stopping;
                                         Tank.StopTurn = true;
                                     }
@@ -341,44 +342,44 @@ namespace Tanks_Classic
                             {
                                 if (gSample.Delta.X < 0) //izquierda
                                 {
-                                    double direction = Math.PI;
+                                    float direction = GameConstants.LEFT;
                                     if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.CurrentState = TankState.Rotating;
 
                                     }
                                     else if (Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.ChangeRotation();
 
                                     }
                                     else if (Tank.CurrentState == TankState.Moving || Tank.CurrentState == TankState.Stopping)
                                     {
-                                        Tank.futureDirectionObjective = (float)direction;
+                                        Tank.futureDirectionObjective = direction;
                                         Tank.CurrentState = TankState.Stopping;
                                         Tank.StopTurn = true;
                                     }
                                 }
                                 else if (gSample.Delta.X > 0) //derecha
                                 {
-                                    double direction = 0;
+                                    float direction = GameConstants.RIGHT;
                                     if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.CurrentState = TankState.Rotating;
 
                                     }
                                     else if (Tank.CurrentState == TankState.Rotating)
                                     {
-                                        Tank.directionObjective = (float)direction;
+                                        Tank.directionObjective = direction;
                                         Tank.ChangeRotation();
 
                                     }
                                     else if (Tank.CurrentState == TankState.Moving || Tank.CurrentState == TankState.Stopping)
                                     {
-                                        Tank.futureDirectionObjective = (float)direction;
+                                        Tank.futureDirectionObjective = direction;
                                         Tank.CurrentState = TankState.Stopping;
                                         Tank.StopTurn = true;
                                     }
@@ -516,7 +517,7 @@ namespace Tanks_Classic
                 {
                     // Direction is compared with exact float equality, so the tank moves only
                     // after its rotation has set exactly this angle.
-                    if (Tank.Direction == (float)Math.PI)
+                    if (Tank.Direction == GameConstants.LEFT)
                     {
                         //Se envia el objetivo (el siguiente punto en dirección hacia la izquierda)
                         p = Tank.LogicPosition;
@@ -533,7 +534,7 @@ namespace Tanks_Classic
                     else
                     {
                         Tank.CurrentState = TankState.Rotating;
-                        Tank.directionObjective = (float)Math.PI;
+                        Tank.directionObjective = GameConstants.LEFT;
                     }
                 }
                 UpPressed = false;
@@ -549,7 +550,7 @@ namespace Tanks_Classic
                 {
                     if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                     {
-                        if (Tank.Direction == 0)
+                        if (Tank.Direction == GameConstants.RIGHT)
                         {
                             p = Tank.LogicPosition;
                             p.X = p.X + 1;
@@ -563,7 +564,7 @@ namespace Tanks_Classic
                         else
                         {
                             Tank.CurrentState = TankState.Rotating;
-                            Tank.directionObjective = 0;
+                            Tank.directionObjective = GameConstants.RIGHT;
                         }
                     }
                     UpPressed = false;
@@ -579,7 +580,7 @@ namespace Tanks_Classic
                     {
                         if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                         {
-                            if (Tank.Direction == (float)(-1 * Math.PI / 2))
+                            if (Tank.Direction == GameConstants.UP)
                             {
                                 p = Tank.LogicPosition;
                                 p.Y = p.Y - 1;
@@ -593,7 +594,7 @@ namespace Tanks_Classic
                             else
                             {
                                 Tank.CurrentState = TankState.Rotating;
-                                Tank.directionObjective = (float)(-1 * Math.PI / 2);
+                                Tank.directionObjective = GameConstants.UP;
                             }
                         }
                         UpPressed = true;
@@ -606,7 +607,7 @@ namespace Tanks_Classic
                     {
                         if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                         {
-                            if (Tank.Direction == (float)(Math.PI / 2))
+                            if (Tank.Direction == GameConstants.DOWN)
                             {
                                 p = Tank.LogicPosition;
                                 p.Y = p.Y + 1;
@@ -620,7 +621,7 @@ namespace Tanks_Classic
                             else
                             {
                                 Tank.CurrentState = TankState.Rotating;
-                                Tank.directionObjective = (float)(Math.PI / 2);
+                                Tank.directionObjective = GameConstants.DOWN;
                             }
                         }
                         UpPressed = false;
@@ -646,7 +647,7 @@ namespace Tanks_Classic
             {
                 if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                 {
-                    if (Tank.Direction == (float)Math.PI)
+                    if (Tank.Direction == GameConstants.LEFT)
                     {
                         // This blocks movement right after a rotation started by the pad, so a
                         // short press turns the tank without also pushing it a cell.
@@ -669,7 +670,7 @@ namespace Tanks_Classic
                         // already in progress.
                         steerTimeout = steerTimeoutDef;
                         Tank.CurrentState = TankState.Rotating;
-                        Tank.directionObjective = (float)Math.PI;
+                        Tank.directionObjective = GameConstants.LEFT;
                     }
                 }
                 UpPressed = false;
@@ -681,7 +682,7 @@ namespace Tanks_Classic
             {
                 if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                 {
-                    if (Tank.Direction == 0)
+                    if (Tank.Direction == GameConstants.RIGHT)
                     {
                         if (steerTimeout <= 0)
                         {
@@ -699,7 +700,7 @@ namespace Tanks_Classic
                     {
                         steerTimeout = steerTimeoutDef;
                         Tank.CurrentState = TankState.Rotating;
-                        Tank.directionObjective = 0;
+                        Tank.directionObjective = GameConstants.RIGHT;
                     }
                 }
                 UpPressed = false;
@@ -711,7 +712,7 @@ namespace Tanks_Classic
             {
                 if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                 {
-                    if (Tank.Direction == (float)(-1 * Math.PI / 2))
+                    if (Tank.Direction == GameConstants.UP)
                     {
                         if (steerTimeout <= 0)
                         {
@@ -729,7 +730,7 @@ namespace Tanks_Classic
                     {
                         steerTimeout = steerTimeoutDef;
                         Tank.CurrentState = TankState.Rotating;
-                        Tank.directionObjective = (float)(-1 * Math.PI / 2);
+                        Tank.directionObjective = GameConstants.UP;
                     }
                 }
                 UpPressed = true;
@@ -741,7 +742,7 @@ namespace Tanks_Classic
             {
                 if (Tank.CurrentState == TankState.Idle || Tank.CurrentState == TankState.Rotating)
                 {
-                    if (Tank.Direction == (float)(Math.PI / 2))
+                    if (Tank.Direction == GameConstants.DOWN)
                     {
                         if (steerTimeout <= 0)
                         {
@@ -759,7 +760,7 @@ namespace Tanks_Classic
                     {
                         steerTimeout = steerTimeoutDef;
                         Tank.CurrentState = TankState.Rotating;
-                        Tank.directionObjective = (float)(Math.PI / 2);
+                        Tank.directionObjective = GameConstants.DOWN;
                     }
                 }
                 UpPressed = false;
@@ -784,7 +785,7 @@ namespace Tanks_Classic
         private bool CheckTankBounds(Vector2 vector)
         {
             Vector2 tank = Tanks_Classic.Utils.Functions.Logic2Screen(Tank.RealPosition);
-            if (vector.X > tank.X - (24*2) && vector.X < tank.X + (24 * 2) && vector.Y > tank.Y - (24 * 2) && vector.Y < tank.Y + (24 * 2))
+            if (vector.X > tank.X - GameConstants.TILE_SIZE && vector.X < tank.X + GameConstants.TILE_SIZE && vector.Y > tank.Y - GameConstants.TILE_SIZE && vector.Y < tank.Y + GameConstants.TILE_SIZE)
             {
                 return true;
             }
@@ -801,11 +802,11 @@ namespace Tanks_Classic
             // The fire button is a 96 x 96 px square. It sits to the right under the virtual pad
             // and at the bottom centre under the other schemes. The checks are strict, so edge
             // pixels fall outside.
-            if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.VIRTUAL_PAD && vector.X > 365 && vector.X < 461 && vector.Y > 675 && vector.Y < 771)
+            if (Tanks_Classic.Utils.Config.Control == Tanks_Classic.Utils.ControlScheme.VIRTUAL_PAD && vector.X > GameConstants.FIRE_BUTTON_LEFT_VPAD && vector.X < GameConstants.FIRE_BUTTON_LEFT_VPAD + GameConstants.FIRE_BUTTON_WIDTH && vector.Y > GameConstants.FIRE_BUTTON_TOP && vector.Y < GameConstants.FIRE_BUTTON_TOP + GameConstants.FIRE_BUTTON_HEIGHT)
             {
                 return true;
             }
-            else if (Tanks_Classic.Utils.Config.Control != Tanks_Classic.Utils.ControlScheme.VIRTUAL_PAD && vector.X > 192 && vector.X < 288 && vector.Y > 675 && vector.Y < 771)
+            else if (Tanks_Classic.Utils.Config.Control != Tanks_Classic.Utils.ControlScheme.VIRTUAL_PAD && vector.X > GameConstants.FIRE_BUTTON_LEFT && vector.X < GameConstants.FIRE_BUTTON_LEFT + GameConstants.FIRE_BUTTON_WIDTH && vector.Y > GameConstants.FIRE_BUTTON_TOP && vector.Y < GameConstants.FIRE_BUTTON_TOP + GameConstants.FIRE_BUTTON_HEIGHT)
             {
                 return true;
             }

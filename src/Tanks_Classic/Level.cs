@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {
@@ -15,7 +16,7 @@ namespace Tanks_Classic
         /// Indexed as [x, y], with x in 0..9 and y in 0..11. The value -1 marks an empty cell that
         /// is never drawn. Any other value is a tile id looked up in the definition file.
         /// </summary>
-        readonly int[,] levelMap = new int[10, 12];
+        readonly int[,] levelMap = new int[GameConstants.LEVEL_COLUMNS, GameConstants.LEVEL_ROWS];
         List<Tank> tanks = new List<Tank>();
         List<Projectile> projectiles = new List<Projectile>();
         List<Item> items = new List<Item>();
@@ -59,9 +60,9 @@ namespace Tanks_Classic
         public bool LoadLevel(string level)
         {
             // Clears the grid so cells missing from the XML stay empty (-1).
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GameConstants.LEVEL_COLUMNS; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < GameConstants.LEVEL_ROWS; j++)
                 {
                     levelMap[i, j] = -1;
                 }
@@ -176,9 +177,9 @@ namespace Tanks_Classic
                     } break;
             }
             sparkles.Initialize();
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GameConstants.LEVEL_COLUMNS; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < GameConstants.LEVEL_ROWS; j++)
                 {
                     levelMap[i, j] = -1;
                 }
@@ -214,9 +215,9 @@ namespace Tanks_Classic
         public override void Draw(GameTime gameTime)
         {
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GameConstants.LEVEL_COLUMNS; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < GameConstants.LEVEL_ROWS; j++)
                 {
                     if (levelMap[i, j] != -1)
                     {
@@ -233,19 +234,19 @@ namespace Tanks_Classic
                                 origin,
                                 1,
                                 SpriteEffects.None,
-                                1);
+                                GameConstants.LAYER_FLOOR);
                         }
                         else
                         {
                             spriteBatch.Draw(levelTiles,
                                 Utils.Functions.Logic2Screen(new Vector2(i, j)),
-                                new Rectangle(0, 0, 48, 48),
+                                new Rectangle(0, 0, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE),
                                 Color.White,
                                 0,
                                 origin,
                                 1,
                                 SpriteEffects.None,
-                                1);
+                                GameConstants.LAYER_FLOOR);
                         }
 
                     }
@@ -267,9 +268,9 @@ namespace Tanks_Classic
         {
 
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GameConstants.LEVEL_COLUMNS; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < GameConstants.LEVEL_ROWS; j++)
                 {
                     if (levelMap[i, j] != -1 && GetTileType(i, j) == TileType.Tree)
                     {
@@ -282,7 +283,7 @@ namespace Tanks_Classic
                             origin,
                             1,
                             SpriteEffects.None,
-                            0.0f);
+                            GameConstants.LAYER_TREE);
 
                     }
                 }
@@ -399,7 +400,7 @@ namespace Tanks_Classic
         /// </summary>
         public Point GetRandomWalkablePoint()
         {
-            Point p = new Point() { X = rnd.Next(10), Y = rnd.Next(12) };
+            Point p = new Point() { X = rnd.Next(GameConstants.LEVEL_COLUMNS), Y = rnd.Next(GameConstants.LEVEL_ROWS) };
             return p;
         }
         public bool CheckRoutes(Point position)
@@ -422,9 +423,9 @@ namespace Tanks_Classic
                 return false;
             if (y < 0)
                 return false;
-            if (y >= 12)
+            if (y >= GameConstants.LEVEL_ROWS)
                 return false;
-            if (x >= 10)
+            if (x >= GameConstants.LEVEL_COLUMNS)
                 return false;
 
             return true;
@@ -676,7 +677,7 @@ namespace Tanks_Classic
         Rectangle GetTextureRect(int id)
         {
             Point start = this.definitions.GetTileGraphicStartPosition(id);
-            Rectangle r = new Rectangle(start.X, start.Y, 48, 48);
+            Rectangle r = new Rectangle(start.X, start.Y, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 
             return r;
         }

@@ -160,7 +160,7 @@ namespace Tanks_Classic
             SoundEffectInstance selectSound = Load<SoundEffect>("Sounds/Menu1").CreateInstance();
 
             // Odd levels go in the left column and even levels in the right, two per row.
-            for (int i = 1; i <= 50; i++)
+            for (int i = 1; i <= Utils.GameConstants.LEVEL_NUMBER; i++)
             {
                 Vector2 Position = Vector2.Zero;
                 string texture;

@@ -114,7 +114,7 @@ namespace Tanks_Classic {
             maxOffset = -612;
             
             SoundEffectInstance sound = Load<SoundEffect>("Sounds/Menu1").CreateInstance();
-            for (int i = 1; i <= 10; i++) {
+            for (int i = 1; i <= Utils.GameConstants.PAC_LEVEL_NUMBER; i++) {
                 Vector2 position = Vector2.Zero;
                 if (i % 2 == 0) {
                     position.X = 48 * 4 + 64;

@@ -130,8 +130,8 @@ namespace Tanks_Classic
         {
             flightTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Moves 0.01 logic units per millisecond, 10 tiles per second for a unit direction.
-            position += direction * 0.01f * (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-            if ( flightTime > 3.0f )
+            position += direction * GameConstants.PROJECTILE_VELOCITY * (float)gameTime.ElapsedGameTime.TotalMilliseconds;
+            if ( flightTime > GameConstants.PROJECTILE_TIMEOUT )
                 IsDead = true;
         }
 

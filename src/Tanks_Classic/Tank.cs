@@ -433,37 +433,37 @@ namespace Tanks_Classic
 				case GameMode.NIGHTMARE:
 				default:
 					this.routeTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/white route");
-					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta"), "doorAnimation", .12f, false, 48, 48);
+					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta"), "doorAnimation", .12f, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					this.shieldTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/shield");
-					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, 48, 48);
+					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					break;
 
 				case GameMode.MODE1985:
 					this.routeTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/white route");
-					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta"), "doorAnimation", .12f, false, 48, 48);
+					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta"), "doorAnimation", .12f, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					this.shieldTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/shield_1985");
-					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, 48, 48);
+					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					break;
 
 				case GameMode.MODE1991:
 					this.routeTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/route_1991");
-					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-1991"), "doorAnimation", .12f, false, 48, 48);
+					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-1991"), "doorAnimation", .12f, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					this.shieldTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/shield_1991");
-					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, 48, 48);
+					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					break;
 
 				case GameMode.MONO:
 					this.routeTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/white route");
-					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-mono"), "doorAnimation", .12f, false, 48, 48);
+					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-mono"), "doorAnimation", .12f, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					this.shieldTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/shield_mono");
-					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, 48, 48);
+					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					break;
 
 				case GameMode.PACMAN:
 					this.routeTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/white route");
-					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-pac"), "doorAnimation", .12f, false, 48, 48);
+					this.doorAnimation = new Animacion(this.curGame.Content.Load<Texture2D>("Textures/Level/compuerta-pac"), "doorAnimation", .12f, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					this.shieldTexture = this.curGame.Content.Load<Texture2D>("Textures/Tank/shield_1985");
-					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, 48, 48);
+					this.shieldAnimation = new Animacion(this.shieldTexture, "shieldAnimation", .02f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 					break;
 			}
 
@@ -478,10 +478,10 @@ namespace Tanks_Classic
 			// times slower.
 			animSpeed = (float)(Properties.SlowAnimation ? .12 : .04);
 			// La animación del tanque va por separado.
-			this.tankAnimation = new Animacion(this.tankTexture, "tank", animSpeed, false, 48, 48);
+			this.tankAnimation = new Animacion(this.tankTexture, "tank", animSpeed, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 			this.tankAnimation.SetAnimacion(0, true);
 
-			this.arrowAnimation = new Animacion(this.routeTexture, "arrow", .5f, true, 48, 48);
+			this.arrowAnimation = new Animacion(this.routeTexture, "arrow", .5f, true, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 			this.arrowAnimation.Play();
 
 			this.origin.X = 24;
@@ -531,19 +531,19 @@ namespace Tanks_Classic
 			{
 				// A shadow copy is drawn 3 pixels offset at half-opacity black before the tank.
 				// Adding π/2 converts the heading angle to the sprite's orientation.
-				this.tankAnimation.Draw(gameTime, this.spriteBatch, new Vector2(Functions.Logic2Screen(this.realTankPosition).X + 3, Functions.Logic2Screen(this.realTankPosition).Y + 3), Color.Black * .5f, this.Direction + 1.5707964f, origin, 1f, this.spriteEffects, .5f);
-				this.tankAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), curColor, this.Direction + 1.5707964f, origin, 1f, this.spriteEffects, .5f);
+				this.tankAnimation.Draw(gameTime, this.spriteBatch, new Vector2(Functions.Logic2Screen(this.realTankPosition).X + 3, Functions.Logic2Screen(this.realTankPosition).Y + 3), Color.Black * .5f, this.Direction + MathHelper.PiOver2, origin, 1f, this.spriteEffects, GameConstants.LAYER_TANK);
+				this.tankAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), curColor, this.Direction + MathHelper.PiOver2, origin, 1f, this.spriteEffects, GameConstants.LAYER_TANK);
 			}
 			else
 			{
-				this.tankAnimation.Draw(gameTime, this.spriteBatch, new Vector2(Functions.Logic2Screen(this.realTankPosition).X + 3, Functions.Logic2Screen(this.realTankPosition).Y + 3), Color.Black * .5f, 0, origin, 1f, this.spriteEffects, .5f); 
-				this.tankAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), curColor, 0, origin, 1f, this.spriteEffects, .5f); 
+				this.tankAnimation.Draw(gameTime, this.spriteBatch, new Vector2(Functions.Logic2Screen(this.realTankPosition).X + 3, Functions.Logic2Screen(this.realTankPosition).Y + 3), Color.Black * .5f, 0, origin, 1f, this.spriteEffects, GameConstants.LAYER_TANK); 
+				this.tankAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), curColor, 0, origin, 1f, this.spriteEffects, GameConstants.LAYER_TANK); 
 			}
 
 			if (this.Properties.HasShield
 				&& this.shieldOn)
 			{
-				this.shieldAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), Color.White, Direction + 1.5707964f, this.origin, 1f, this.spriteEffects, 0.2f);
+				this.shieldAnimation.Draw(gameTime, this.spriteBatch, Functions.Logic2Screen(this.realTankPosition), Color.White, Direction + MathHelper.PiOver2, this.origin, 1f, this.spriteEffects, GameConstants.LAYER_FX);
 			}
 
 			// Fire starts when exactly one hit is left, but not for tanks that only ever had one
@@ -1345,7 +1345,7 @@ namespace Tanks_Classic
 					Vector2.Zero,
 					1f,
 					this.spriteEffects,
-					.7f);
+					GameConstants.LAYER_ROUTE);
 			}
 
 			if (this.path.Count > 0)
@@ -1361,7 +1361,7 @@ namespace Tanks_Classic
 						Vector2.Zero,
 						1f,
 						this.spriteEffects,
-						.7f);
+						GameConstants.LAYER_ROUTE);
 
 				if (this.actualRoutePosition + 1 < this.path.Count)
 				{
@@ -1374,7 +1374,7 @@ namespace Tanks_Classic
 							Vector2.Zero,
 							1f,
 							this.spriteEffects,
-							.7f);
+							GameConstants.LAYER_ROUTE);
 				}
 			}
 		}

@@ -90,7 +90,7 @@ namespace Tanks_Classic
 
             SoundEffectInstance pressSound = Load<SoundEffect>("Sounds/Menu1").CreateInstance();
 
-            for (int i = 0; i < 14;i++ )
+            for (int i = 0; i < GameConstants.PLAYER_TANKS;i++ )
             {
                 // In mode 4 the last tank (index 13) is left out of the list.
                 if (!(Config.Mode == 4&&i==13))

@@ -113,7 +113,7 @@ namespace Tanks_Classic
 
             SoundEffectInstance pushSound = Load<SoundEffect>("Sounds/Menu1").CreateInstance();
 
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= Utils.GameConstants.TRIAL_LEVEL_NUMBER; i++)
             {
                 Vector2 position = Vector2.Zero;
 

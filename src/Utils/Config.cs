@@ -60,15 +60,15 @@ namespace Tanks_Classic.Utils
         public static bool[] GoldMedals = new bool[51];
 
         //Mundos de los modos adicionales
-        public static bool[] RetroUnlockedWorlds = new bool[6];
-        public static bool[] NightmareUnlockedWorlds = new bool[6];
+        public static bool[] RetroUnlockedWorlds = new bool[GameConstants.WORLD_NUMBER];
+        public static bool[] NightmareUnlockedWorlds = new bool[GameConstants.WORLD_NUMBER];
 
         //Datos estadísticos
-        public static int[] TanksDestroyed         = new int[40];
-        public static int[] ItemsPickedUp          = new int[4];
-        public static int[] LostTanks              = new int[14];
-        public static int[] UsedTanks              = new int[14];
-        public static bool[] Tanks                 = new bool[14];
+        public static int[] TanksDestroyed         = new int[GameConstants.ENEMY_TANKS];
+        public static int[] ItemsPickedUp          = new int[GameConstants.ITEM_TYPES];
+        public static int[] LostTanks              = new int[GameConstants.PLAYER_TANKS];
+        public static int[] UsedTanks              = new int[GameConstants.PLAYER_TANKS];
+        public static bool[] Tanks                 = new bool[GameConstants.PLAYER_TANKS];
 
         //Modos de juego
         public static bool ModeRetroUnlocked           = false;
@@ -153,10 +153,10 @@ namespace Tanks_Classic.Utils
 
                     readLine(fich, out UnlockedLevels, 1);
 
-                    for(int i= 0; i < 6; ++i)
+                    for(int i= 0; i < GameConstants.WORLD_NUMBER; ++i)
                         readLine(fich, out RetroUnlockedWorlds[i]);
 
-                    for (int i = 0; i < 6; ++i)
+                    for (int i = 0; i < GameConstants.WORLD_NUMBER; ++i)
                         readLine(fich, out NightmareUnlockedWorlds[i]);
 
                     readLine(fich, out PacWarsUnlockedLevels, 1);
@@ -171,28 +171,28 @@ namespace Tanks_Classic.Utils
 
                     TotalTanksDestroyed = 0;
 
-                    for (int i = 0; i < 40; i++)
+                    for (int i = 0; i < GameConstants.ENEMY_TANKS; i++)
                     {
                         readLine(fich, out TanksDestroyed[i]);
                         TotalTanksDestroyed += TanksDestroyed[i];
                     }
 
                     TotalItemsPickedUp = 0;
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < GameConstants.ITEM_TYPES; i++)
                     {
                         readLine(fich, out ItemsPickedUp[i]);
                         TotalItemsPickedUp += ItemsPickedUp[i];
                     }
 
                     TotalLostTanks = 0;
-                    for (int i=0; i<14; i++)
+                    for (int i=0; i<GameConstants.PLAYER_TANKS; i++)
                     {
                         readLine(fich, out LostTanks[i]);
                         TotalLostTanks += LostTanks[i];
                     }
 
                     TotalUsedTanks = 0;
-                    for (int i = 0; i < 14; i++)
+                    for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
                     {
                         readLine(fich, out UsedTanks[i]);
                         TotalUsedTanks += UsedTanks[i];
@@ -207,7 +207,7 @@ namespace Tanks_Classic.Utils
                     // give 2.
                     UnlockedTanks = -4;
 
-                    for (int i = 0; i < 14; i++)
+                    for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
                     {
                         readLine(fich, out Tanks[i]);
                         if (Tanks[i])
@@ -313,10 +313,10 @@ namespace Tanks_Classic.Utils
 
             fich.WriteLine(UnlockedLevels.ToString());
 
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < GameConstants.WORLD_NUMBER; ++i)
                 fich.WriteLine(RetroUnlockedWorlds[i].ToString());
 
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < GameConstants.WORLD_NUMBER; ++i)
                 fich.WriteLine(NightmareUnlockedWorlds[i].ToString());
 
             fich.WriteLine(PacWarsUnlockedLevels.ToString());
@@ -324,16 +324,16 @@ namespace Tanks_Classic.Utils
             // TotalMilliseconds is a double, but loading parses it as a float.
             fich.WriteLine(TotalSpentTime.TotalMilliseconds.ToString());
 
-            for (int i = 0; i < 40; i++)
+            for (int i = 0; i < GameConstants.ENEMY_TANKS; i++)
                 fich.WriteLine(TanksDestroyed[i].ToString());
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < GameConstants.ITEM_TYPES; i++)
                 fich.WriteLine(ItemsPickedUp[i].ToString());
 
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
                 fich.WriteLine(LostTanks[i].ToString());
 
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
                 fich.WriteLine(UsedTanks[i].ToString());
 
             fich.WriteLine(TimesHit.ToString());
@@ -341,7 +341,7 @@ namespace Tanks_Classic.Utils
             fich.WriteLine(Hits.ToString());
 
 
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
                 fich.WriteLine(Tanks[i].ToString());
 
             fich.WriteLine(ModeRetroUnlocked.ToString());
@@ -428,7 +428,7 @@ namespace Tanks_Classic.Utils
 
             UnlockedLevels = 1;
 
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < GameConstants.WORLD_NUMBER; ++i)
             {
                 RetroUnlockedWorlds[i] = false;
                 NightmareUnlockedWorlds[i] = false;
@@ -442,15 +442,15 @@ namespace Tanks_Classic.Utils
             //estadísticas
             TotalSpentTime = TimeSpan.FromMilliseconds(0.0);
 
-            for(int i = 0; i< 40; i++)
+            for(int i = 0; i< GameConstants.ENEMY_TANKS; i++)
             {
                 TanksDestroyed[i] = 0;
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < GameConstants.ITEM_TYPES; i++)
             {
                 ItemsPickedUp[i] = 0;
             }
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
             {
                 LostTanks[i] = 0;
                 UsedTanks[i] = 0;
@@ -462,7 +462,7 @@ namespace Tanks_Classic.Utils
             #endregion
 
             #region tanques desbloqueados y modos de juego
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < GameConstants.PLAYER_TANKS; i++)
             {
                 Tanks[i] = false;
             }
@@ -513,14 +513,14 @@ namespace Tanks_Classic.Utils
         public static void RestablecerGameStats()
         {
             //formato: (tipo + identificador para saber cual -id)
-            Stats.EnemyTanksDestroyed = new int[40];
-            for (int i = 0; i < 40; i++)
+            Stats.EnemyTanksDestroyed = new int[GameConstants.ENEMY_TANKS];
+            for (int i = 0; i < GameConstants.ENEMY_TANKS; i++)
             {
                 Stats.EnemyTanksDestroyed[i] = 0;
             }
             Stats.Hits = 0;
-            Stats.Items = new int[4];
-            for (int i = 0; i < 4; i++)
+            Stats.Items = new int[GameConstants.ITEM_TYPES];
+            for (int i = 0; i < GameConstants.ITEM_TYPES; i++)
             {
                 Stats.Items[i] = 0;
             }
@@ -547,12 +547,12 @@ namespace Tanks_Classic.Utils
             //si estamos en la demo, no guardamos puntuaciones estadísticas generales
             if (!IsTrial)
             {
-                for (int i = 0; i < 40; i++)
+                for (int i = 0; i < GameConstants.ENEMY_TANKS; i++)
                 {
                     TanksDestroyed[i] += Stats.EnemyTanksDestroyed[i];
                 }
                 Hits += Stats.Hits;
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < GameConstants.ITEM_TYPES; i++)
                 {
                     ItemsPickedUp[i] += Stats.Items[i];
                 }
@@ -743,7 +743,7 @@ namespace Tanks_Classic.Utils
         if (!Tanks[4])
         {
             bool first = false;
-            for (int i = 0; i < 6 && !first; i++)
+            for (int i = 0; i < GameConstants.WORLD_NUMBER && !first; i++)
             {
                 if (ChequearMedallasBronceMundo(i))
                 {
@@ -758,7 +758,7 @@ namespace Tanks_Classic.Utils
         }
 
         //Más de 50 niveles desbloqueados para el desbloqueo del tanque retro
-        if (!Tanks[5] && (UnlockedLevels > 50))
+        if (!Tanks[5] && (UnlockedLevels > GameConstants.LEVEL_NUMBER))
         {
             Tanks[5] = true;
             result.Add(5);
@@ -786,7 +786,7 @@ namespace Tanks_Classic.Utils
         }
 
         //Niveles completados del modo Pac-wars:
-        if (!Tanks[9] && (PacWarsUnlockedLevels > 10))
+        if (!Tanks[9] && (PacWarsUnlockedLevels > GameConstants.PAC_LEVEL_NUMBER))
         {
             Tanks[9] = true;
             result.Add(9);
@@ -826,7 +826,7 @@ namespace Tanks_Classic.Utils
 
         //Desbloqueos para los modos de juego
 
-        for (int i = 0; i < 6; ++i)
+        for (int i = 0; i < GameConstants.WORLD_NUMBER; ++i)
         {
             //Cada mundo contiene 8 niveles
             // The last world holds levels 41 to 50, so it is complete only once level 50 is won.
@@ -881,7 +881,7 @@ namespace Tanks_Classic.Utils
         }
         else //mundo adicional
         {
-            for (int i = 41; i <= 50; i++)
+            for (int i = 41; i <= GameConstants.LEVEL_NUMBER; i++)
             {
                 if (!BronzeMedals[i])
                 {
@@ -912,7 +912,7 @@ namespace Tanks_Classic.Utils
         }
         else //mundo adicional
         {
-            for (int i = 41; i <= 50; i++)
+            for (int i = 41; i <= GameConstants.LEVEL_NUMBER; i++)
             {
                 if (!SilverMedals[i])
                 {
@@ -943,7 +943,7 @@ namespace Tanks_Classic.Utils
         }
         else //mundo adicional
         {
-            for (int i = 41; i <= 50; i++)
+            for (int i = 41; i <= GameConstants.LEVEL_NUMBER; i++)
             {
                 if (!GoldMedals[i])
                 {

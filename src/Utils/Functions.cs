@@ -16,8 +16,8 @@ namespace Tanks_Classic.Utils
         public static Vector2 Logic2Screen(Vector2 position)
         {
             Vector2 temp = Vector2.Zero;
-            temp.X = position.X * 48f;
-            temp.Y = position.Y * 48f + 80f; // 80
+            temp.X = position.X * GameConstants.TILE_SIZE;
+            temp.Y = position.Y * GameConstants.TILE_SIZE + 80f; // 80
             return temp;
         }
 
@@ -27,8 +27,8 @@ namespace Tanks_Classic.Utils
         public static Vector2 Logic2Screen(Point point)
         {
             Vector2 temp = Vector2.Zero;
-            temp.X = (point.X * 48) + 24f;
-            temp.Y = (point.Y * 48) + 24f + 80f;
+            temp.X = (point.X * GameConstants.TILE_SIZE) + 24f;
+            temp.Y = (point.Y * GameConstants.TILE_SIZE) + 24f + 80f;
             return temp;
         }
 
@@ -39,8 +39,8 @@ namespace Tanks_Classic.Utils
         public static Vector2 Screen2Logic(Vector2 coordenadas)
         {
             Vector2 temp = Vector2.Zero;
-            temp.X = (coordenadas.X )/48f;
-            temp.Y = (coordenadas.Y - 80f) / 48f; // 80
+            temp.X = (coordenadas.X )/GameConstants.TILE_SIZE;
+            temp.Y = (coordenadas.Y - 80f) / GameConstants.TILE_SIZE; // 80
             return temp;
         }
 
@@ -120,8 +120,8 @@ namespace Tanks_Classic.Utils
         public static Rectangle GetSourceRectFromIndex(int index, Texture2D texture)
         {
             Rectangle source = new Rectangle();
-            int tileWidth = 48;
-            int tileHeight = 48;
+            int tileWidth = GameConstants.TILE_SIZE;
+            int tileHeight = GameConstants.TILE_SIZE;
             source.Width = tileWidth;
             source.Height = tileHeight;
 
