@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 
-using MathHelperXNA = Microsoft.Xna.Framework.MathHelper;
 
 namespace Tanks_Classic
 {

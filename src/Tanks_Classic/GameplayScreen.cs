@@ -24,7 +24,6 @@ namespace Tanks_Classic
 
         #region Constants
 
-        private const int maxAITanks = 10;
         private const int SurvivalLevelTimeoutDef = 15000;
         private const int TextFadeTimeout = 2000;
         #endregion
@@ -1564,8 +1563,7 @@ namespace Tanks_Classic
                 level.ChangeTile(4, 6, 80);
                 level.ChangeTile(5, 6, 80);
             }
-            // maxAITanks is used here both as the wave threshold and as a tile row.
-            if (computer.SurvivalLevel > maxAITanks)
+            if (computer.SurvivalLevel > 10)
             {
                 level.ChangeTile(4, 0, 0);
                 level.ChangeTile(5, 0, 0);
@@ -1583,8 +1581,8 @@ namespace Tanks_Classic
                 level.ChangeTile(9, 6, 0);
 
 
-                level.ChangeTile(4, maxAITanks, 80);
-                level.ChangeTile(5, maxAITanks, 80);
+                level.ChangeTile(4, 10, 80);
+                level.ChangeTile(5, 10, 80);
                 level.ChangeTile(4, 11, 0);
                 level.ChangeTile(5, 11, 0);
             }
@@ -1611,8 +1609,8 @@ namespace Tanks_Classic
                 level.ChangeTile(0, 9, 28);
                 level.ChangeTile(9, 9, 28);
 
-                level.ChangeTile(0, maxAITanks, 28);
-                level.ChangeTile(9, maxAITanks, 28);
+                level.ChangeTile(0, 10, 28);
+                level.ChangeTile(9, 10, 28);
 
                 level.ChangeTile(1, 11, 28);
                 level.ChangeTile(2, 11, 28);

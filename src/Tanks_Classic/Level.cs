@@ -69,9 +69,9 @@ namespace Tanks_Classic
             }
             XDocument xdoc = XDocument.Load(level);
             definitions.LoadDefinitionFile("Content/Levels/Definitions/definition.xml");
-            var result = from xmlNode in xdoc.Document.Descendants("Enemies").Descendants()
-                         select xmlNode;
-            foreach (var item in result)
+            var enemies = from xmlNode in xdoc.Document.Descendants("Enemies").Descendants()
+                          select xmlNode;
+            foreach (var item in enemies)
             {
                 int idE;
                 // An enemy entry that is not a number falls back to enemy id 1, so the roster
@@ -111,22 +111,22 @@ namespace Tanks_Classic
                 AtmosphericEffect = 0;
             }
 
-            var result2 = from xmlNode in xdoc.Document.Descendants("Row")
-                          select xmlNode;
+            var rows = from xmlNode in xdoc.Document.Descendants("Row")
+                       select xmlNode;
             int y;
             int x;
             int tileID;
             int iacount = 0;
-            foreach (var item in result2)
+            foreach (var row in rows)
             {
                 // A malformed row, column or tile id aborts the load and returns false. Rows read
                 // before the bad one stay in levelMap.
-                if (!Int32.TryParse(item.Attribute("Position").Value, out y))
+                if (!Int32.TryParse(row.Attribute("Position").Value, out y))
                     return false;
-                var result3 = from xmlChild in item.Descendants("Column")
+                var columns = from xmlChild in row.Descendants("Column")
                               select xmlChild;
 
-                foreach (var child in result3)
+                foreach (var child in columns)
                 {
                     if (!Int32.TryParse(child.Attribute("Position").Value, out x))
                         return false;

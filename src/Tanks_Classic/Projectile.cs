@@ -37,7 +37,7 @@ namespace Tanks_Classic
 
         public bool IsDead { get; private set; }
 
-        public Vector2 SStartPosition
+        public Vector2 StartPosition
         {
             get { return startPosition; }
             set { startPosition = value; }

@@ -333,7 +333,7 @@ namespace Tanks_Classic
 		/// Tank representation class constructor.>
 		/// </summary>
 		/// <param name="game">Current game instance.</param>
-		/// <param name="screenSpriteBatch">The S pri te Ba tch to use.</param>
+		/// <param name="screenSpriteBatch">The SpriteBatch to use.</param>
 		/// <param name="TankTexture">Optional external texture to load.</param>
 		/// <param name="TankPosition">The tank's position.</param>
 		/// <param name="SpriteEffect">Determines the sprite to use according to the player's number.</param>
@@ -398,7 +398,7 @@ namespace Tanks_Classic
 		/// Tank representation class constructor.>
 		/// </summary>
 		/// <param name="game">Current game instance.</param>
-		/// <param name="screenSpriteBatch">The S pri te Ba tch to use.</param>
+		/// <param name="screenSpriteBatch">The SpriteBatch to use.</param>
 		/// <param name="TankTexture">Optional external texture to load.</param>
 		/// <param name="TankPosition">The tank's position.</param>
 		/// <param name="SpriteEffect">Determines the sprite to use according to the player's number.</param>
@@ -1007,17 +1007,15 @@ namespace Tanks_Classic
 				&& actualRoutePosition + 1 < path.Count
 				&& !TurnBack)
 			{
-				// Despite its name, currentLogicPosition is the next tile on the route;
-				// currentRoutePosition is the tile the tank is leaving.
-				Point currentRoutePosition = this.path[actualRoutePosition], currentLogicPosition = this.path[actualRoutePosition + 1];
+				Point currentRoutePosition = this.path[actualRoutePosition], nextRoutePosition = this.path[actualRoutePosition + 1];
 				bool validTarget = true;
 
 				// Destroy breakable wall if the tank is a terminator.
-				LevelElements levelElement = this.level.GetElement(currentLogicPosition);
+				LevelElements levelElement = this.level.GetElement(nextRoutePosition);
 				if ((levelElement & LevelElements.BreakableWall) == LevelElements.BreakableWall)
 				{
 					if (this.Properties.IsTerminator)
-					{ this.level.DestroyBreakableTile(currentLogicPosition); }
+					{ this.level.DestroyBreakableTile(nextRoutePosition); }
 					else
 					{ validTarget = false; }
 				}
@@ -1031,14 +1029,14 @@ namespace Tanks_Classic
 				if ((levelElement & LevelElements.Water) == LevelElements.Water)
 				{ validTarget = false; }
 
-				this.directionObjective = Functions.getAngleBetweenPoints(currentRoutePosition, currentLogicPosition);
+				this.directionObjective = Functions.getAngleBetweenPoints(currentRoutePosition, nextRoutePosition);
 				// Angles are compared exactly. This works because rotate() clamps Direction to the
 				// objective value, which is computed the same way each frame.
 				if (this.directionObjective != this.Direction)
 				{ this.currentState = TankState.Rotating; }
 				else if (validTarget)
 				{
-					Vector2 movementDirection = Functions.getDirectionBetweenPoints(currentRoutePosition, currentLogicPosition);
+					Vector2 movementDirection = Functions.getDirectionBetweenPoints(currentRoutePosition, nextRoutePosition);
 
 					this.realTankPosition = moveVector;
 
@@ -1080,7 +1078,7 @@ namespace Tanks_Classic
 							this.canReroute = true;
 							// Snapping to the tile centre keeps realTankPosition at exactly
 							// X.5/Y.5, which the centre-based rounding in PathFind relies on.
-							this.realTankPosition = this.getRealPositionFromPoint(currentLogicPosition);
+							this.realTankPosition = this.getRealPositionFromPoint(nextRoutePosition);
 							actualRoutePosition++;
 							// tankPosition changes only when a full tile is reached, so
 							// LogicPosition is always the last tile reached, not the tile being
@@ -1114,9 +1112,7 @@ namespace Tanks_Classic
 				else
 				{
 					this.realTankPosition = oldRealTankPosition;
-					Vector2 movementDirection = Functions.getDirectionBetweenPoints(currentRoutePosition, currentLogicPosition);
-
-					this.directionObjective = Functions.getAngleBetweenPoints(currentRoutePosition, currentLogicPosition);
+					this.directionObjective = Functions.getAngleBetweenPoints(currentRoutePosition, nextRoutePosition);
 					if (this.directionObjective != this.Direction)
 					{ this.currentState = TankState.Rotating; }
 					else
@@ -1136,7 +1132,7 @@ namespace Tanks_Classic
 
 				#region Go backwards
 			
-				Point currentLogicPosition = this.path[actualRoutePosition + 1];
+				Point nextRoutePosition = this.path[actualRoutePosition + 1];
 				Point currentRoutePosition = this.path[actualRoutePosition];
 				bool validTarget = true;
 
@@ -1161,7 +1157,7 @@ namespace Tanks_Classic
 
 				// The heading runs from the next route entry back to the current one, so the tank
 				// faces the direction it travels when backing up.
-				this.directionObjective = Functions.getAngleBetweenPoints(currentLogicPosition, currentRoutePosition);
+				this.directionObjective = Functions.getAngleBetweenPoints(nextRoutePosition, currentRoutePosition);
 				if (this.directionObjective != this.Direction)
 				{
 					this.currentState = TankState.Rotating;
@@ -1169,7 +1165,7 @@ namespace Tanks_Classic
 				}
 				else if (validTarget)
 				{
-					Vector2 movementDirection = Functions.getDirectionBetweenPoints(currentLogicPosition, currentRoutePosition);
+					Vector2 movementDirection = Functions.getDirectionBetweenPoints(nextRoutePosition, currentRoutePosition);
 
 					this.realTankPosition = moveVector;
 					
@@ -1180,7 +1176,7 @@ namespace Tanks_Classic
 					}
 					else
 					{
-						Vector2 currentPosition = moveVector - this.getRealPositionFromPoint(currentLogicPosition);
+						Vector2 currentPosition = moveVector - this.getRealPositionFromPoint(nextRoutePosition);
 						if (currentPosition.Length() > movementDirection.Length())
 						{
 							this.canReroute = true;
@@ -1207,9 +1203,7 @@ namespace Tanks_Classic
 				else
 				{
 					this.realTankPosition = oldRealTankPosition;
-					Vector2 movementDirection = Functions.getDirectionBetweenPoints(currentLogicPosition, currentRoutePosition);
-
-					this.directionObjective = Functions.getAngleBetweenPoints(currentLogicPosition, currentRoutePosition);
+					this.directionObjective = Functions.getAngleBetweenPoints(nextRoutePosition, currentRoutePosition);
 					if (this.directionObjective != this.Direction)
 					{ this.currentState = TankState.Rotating; }
 				}
