@@ -32,7 +32,7 @@ namespace Tanks_Classic.Animaciones
 
             // The frame count comes from the width alone, so every row has the same number of
             // frames. For example, a 192 px sheet with 48 px frames has 4.
-            _numFrames = textura.Width / anchoFrame; ;
+            _numFrames = textura.Width / anchoFrame;
             _tiempoAnimacion = 0.0f;
             _frameActual = 0;
             _pausado = true;

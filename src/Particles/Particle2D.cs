@@ -85,7 +85,7 @@ namespace Tanks_Classic.Particles
         {
             // The origin is the texture centre, so the particle rotates and scales around its
             // middle. Integer division drops half a pixel on odd sizes.
-            Vector2 temp = new Vector2((float)(texture.Bounds.Width / 2), (float)(texture.Bounds.Height / 2));
+            Vector2 temp = new Vector2(texture.Bounds.Width / 2, texture.Bounds.Height / 2);
             spriteBatch.Draw(texture, position, null, color, rotation, temp, scale, SpriteEffects.None, 1);
             base.Draw(gameTime);
         }
@@ -105,8 +105,8 @@ namespace Tanks_Classic.Particles
                 switch(type)
                 {
                     case Particle2DType.Gravity:
-                        speed = speed + acceleration * (float)gameTime.ElapsedGameTime.Milliseconds;
-                        position = position + speed * (float)gameTime.ElapsedGameTime.Milliseconds;
+                        speed = speed + acceleration * gameTime.ElapsedGameTime.Milliseconds;
+                        position = position + speed * gameTime.ElapsedGameTime.Milliseconds;
 
                         // The wave pushes the particle sideways across its direction of travel
                         // using (-y, x). A still particle has no direction, so it gets no wave.
@@ -119,9 +119,9 @@ namespace Tanks_Classic.Particles
 
                                 // waveFrequency is in radians per second. For example, 6.28 gives
                                 // one full swing per second of lifetime.
-                                float waveValue = (float)(Math.Cos((double)(actualTime * (waveFrequency / 1000f) + phase)));
-                                position.X += -perp.Y * (float)waveAmplitude * waveValue;
-                                position.Y += perp.X * (float)waveAmplitude * waveValue;
+                                float waveValue = (float)(Math.Cos(actualTime * (waveFrequency / 1000f) + phase));
+                                position.X += -perp.Y * waveAmplitude * waveValue;
+                                position.Y += perp.X * waveAmplitude * waveValue;
                             }
                         }
                         break;
@@ -135,12 +135,12 @@ namespace Tanks_Classic.Particles
                             // millisecond.
                             acceleration = acceleration * ((atraction/1000000000) * (normal*normal));
                             
-                        speed = speed + acceleration * (float)gameTime.ElapsedGameTime.Milliseconds;
-                        position = position + speed * (float)gameTime.ElapsedGameTime.Milliseconds;
+                        speed = speed + acceleration * gameTime.ElapsedGameTime.Milliseconds;
+                        position = position + speed * gameTime.ElapsedGameTime.Milliseconds;
                         break;
                     default:
-                        speed = speed + acceleration * (float)gameTime.ElapsedGameTime.Milliseconds;
-                        position = position + speed * (float)gameTime.ElapsedGameTime.Milliseconds;
+                        speed = speed + acceleration * gameTime.ElapsedGameTime.Milliseconds;
+                        position = position + speed * gameTime.ElapsedGameTime.Milliseconds;
                         break;
                 }
 
@@ -148,7 +148,7 @@ namespace Tanks_Classic.Particles
 
                 // Fraction of the lifetime used, from 0 toward 1, which drives the colour and
                 // scale blends.
-                float perc = (float)actualTime / (float)timeout;
+                float perc = (float)actualTime / timeout;
 
                 //Interpolación de colores y escala temporal
 

@@ -566,7 +566,7 @@ namespace Tanks_Classic.Particles
             try
             {
                 string valueStr = (from el in xDoc.Document.Descendants(XName.Get(tag))
-                                   select el.Attribute((XName)attribute).Value).First();
+                                   select el.Attribute(attribute).Value).First();
 
                 if (byte.TryParse(valueStr, out value) == false)
                 {
@@ -588,7 +588,7 @@ namespace Tanks_Classic.Particles
             try
             {
                 string valueStr = (from el in xDoc.Document.Descendants(XName.Get(tag))
-                                   select el.Attribute((XName)attribute).Value).First();
+                                   select el.Attribute(attribute).Value).First();
 
                 if (float.TryParse(valueStr, out value) == false)
                 {
@@ -610,7 +610,7 @@ namespace Tanks_Classic.Particles
             try
             {
                 string valueStr = (from el in xDoc.Document.Descendants(XName.Get(tag))
-                                   select el.Attribute((XName)attribute).Value).First();
+                                   select el.Attribute(attribute).Value).First();
                 
                 if (int.TryParse(valueStr, out value) == false)
                 {

@@ -95,7 +95,7 @@ namespace Tanks_Classic
                     Color customizedGlowingColor =  (Color.White);
                     // Alpha rises from 0 to 255 as glowTimeout falls from 1000 to 0. Example: 250
                     // ms left gives alpha 191.
-                    customizedGlowingColor.A = (byte)(255f - 255f * ((float)glowTimeout/1000f));
+                    customizedGlowingColor.A = (byte)(255f - 255f * (glowTimeout/1000f));
                     spritebatch.Draw(backgroundTexture, drawPos, customizedGlowingColor);
                     // The countdown runs in Draw, so it pauses while the button is off screen or
                     // hidden.

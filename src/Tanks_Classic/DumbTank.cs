@@ -59,7 +59,7 @@ namespace Tanks_Classic
                     Tank.CurrentState = TankState.Moving;
                 }
             }            
-            ((GameComponent)Tank).Update(gameTime);
+            Tank.Update(gameTime);
         }
         protected void UpdateTank(GameTime gameTime)
         {

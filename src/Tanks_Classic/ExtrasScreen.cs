@@ -456,7 +456,7 @@ namespace Tanks_Classic
                 }
                 // When a drag ends, any button held down receives FingerUp and the held reference
                 // is cleared.
-                if ((int)sample.GestureType == (int)GestureType.DragComplete)
+                if (sample.GestureType == GestureType.DragComplete)
                 {
                     dragging = false;
                     dragTimeout = 600;

@@ -780,7 +780,7 @@ namespace Tanks_Classic
 
                         if (speed > 0)
                         {
-                            speed -= (float)0.04;
+                            speed -= 0.04f;
                             // Snap to zero rather than overshoot, so the list never starts
                             // drifting the other way.
                             if (speed <= 0)
@@ -789,7 +789,7 @@ namespace Tanks_Classic
                         else
                             if (speed < 0)
                             {
-                                speed += (float)0.04;
+                                speed += 0.04f;
                                 if (speed >= 0)
                                     speed = 0;
                             }

@@ -324,7 +324,6 @@ namespace Tanks_Classic
 
         public override void Draw(GameTime gameTime)
         {
-            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
             ScreenManager.SpriteBatch.Begin();
             DrawLevel(gameTime);
             DrawComputer(gameTime);
@@ -373,7 +372,7 @@ namespace Tanks_Classic
                 // The overlay opacity rises from 0 to 1 as FadeTimeout counts down from
                 // TextFadeTimeout to 0. For example, 500 ms left gives 1 - 500/2000 = 0.75, so the
                 // screen fades to the background colour before the results screen opens.
-                float transparency = 1.0f - (float)FadeTimeout / (float)TextFadeTimeout;
+                float transparency = 1.0f - (float)FadeTimeout / TextFadeTimeout;
 
                 ScreenManager.SpriteBatch.Draw(squareTexture, new Microsoft.Xna.Framework.Rectangle(0, 0, 480, 800), Config.BackgroundColor * transparency);
             }
@@ -434,11 +433,9 @@ namespace Tanks_Classic
                     computer.Update(gameTime);
                     level.Update(gameTime);
 
-                    TimeSpan ElapsedTime = gameTime.ElapsedGameTime;
                     // Only the milliseconds part of the frame time is added to the time stat. For
                     // example, a frame of 1.25 s adds 250 ms.
-                    TimeSpan ElapsedMilliseconds = TimeSpan.FromMilliseconds(ElapsedTime.Milliseconds);
-                    Config.Stats.TimeSpent += ElapsedMilliseconds;
+                    Config.Stats.TimeSpent += TimeSpan.FromMilliseconds(gameTime.ElapsedGameTime.Milliseconds);
 
                 }
                 else

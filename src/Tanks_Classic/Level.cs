@@ -185,8 +185,6 @@ namespace Tanks_Classic
                 }
             }
             origin = Vector2.Zero;
-            origin.X = 0;
-            origin.Y = 0;
             // Must run before the texture switch, because the default case uses the tile set name
             // read from the XML.
             LoadLevel(levelXML);
@@ -400,8 +398,7 @@ namespace Tanks_Classic
         /// </summary>
         public Point GetRandomWalkablePoint()
         {
-            Point p = new Point() { X = rnd.Next(GameConstants.LEVEL_COLUMNS), Y = rnd.Next(GameConstants.LEVEL_ROWS) };
-            return p;
+            return new Point(rnd.Next(GameConstants.LEVEL_COLUMNS), rnd.Next(GameConstants.LEVEL_ROWS));
         }
         public bool CheckRoutes(Point position)
         {
@@ -677,9 +674,7 @@ namespace Tanks_Classic
         Rectangle GetTextureRect(int id)
         {
             Point start = this.definitions.GetTileGraphicStartPosition(id);
-            Rectangle r = new Rectangle(start.X, start.Y, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
-
-            return r;
+            return new Rectangle(start.X, start.Y, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
         }
 
     }

@@ -327,8 +327,8 @@ namespace Tanks_Classic
         }
         private void DrawString(SpriteFont font, string text, Vector2 position, Color color, float fontScale)
         {
-            ScreenManager.SpriteBatch.DrawString(font, text, new Vector2(position.X + 3, position.Y + 3), Color.Black, 0f, new Vector2(0.0f, (float)(font.LineSpacing / 2)), fontScale, SpriteEffects.None, 5);
-            ScreenManager.SpriteBatch.DrawString(font, text, position, color, 0f, new Vector2(0.0f, (float)(font.LineSpacing / 2)), fontScale, SpriteEffects.None, 5);
+            ScreenManager.SpriteBatch.DrawString(font, text, new Vector2(position.X + 3, position.Y + 3), Color.Black, 0f, new Vector2(0.0f, font.LineSpacing / 2), fontScale, SpriteEffects.None, 5);
+            ScreenManager.SpriteBatch.DrawString(font, text, position, color, 0f, new Vector2(0.0f, font.LineSpacing / 2), fontScale, SpriteEffects.None, 5);
 
         }
         /// <summary>

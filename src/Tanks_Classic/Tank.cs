@@ -476,7 +476,7 @@ namespace Tanks_Classic
 
 			// Slow animation uses 0.12 per frame against 0.04 normally, making the treads three
 			// times slower.
-			animSpeed = (float)(Properties.SlowAnimation ? .12 : .04);
+			animSpeed = Properties.SlowAnimation ? .12f : .04f;
 			// La animación del tanque va por separado.
 			this.tankAnimation = new Animacion(this.tankTexture, "tank", animSpeed, false, GameConstants.TILE_SIZE, GameConstants.TILE_SIZE);
 			this.tankAnimation.SetAnimacion(0, true);
@@ -1306,8 +1306,7 @@ namespace Tanks_Classic
 
 			this.pathFinding.GeneratePath(from, to);
 
-			List<int> finalPath = new List<int>();
-			finalPath = this.pathFinding.getBestPath().ToList();
+			List<int> finalPath = this.pathFinding.getBestPath().ToList();
 
 			this.path.Clear();
 			foreach (int position in finalPath)

@@ -167,7 +167,7 @@ namespace Tanks_Classic.Utils
                     // large totals lose precision; about 16.7 million ms (roughly 4.6 hours) is
                     // where whole milliseconds stop being exact.
                     readLine(fich, out resultado, 0);
-                    TotalSpentTime = TimeSpan.FromMilliseconds((double)resultado);
+                    TotalSpentTime = TimeSpan.FromMilliseconds(resultado);
 
                     TotalTanksDestroyed = 0;
 

@@ -60,8 +60,8 @@ namespace Tanks_Classic.Utils
         /// </summary>
         public static Vector2 getDirectionBetweenPoints(Point Node1, Point Node2)
         {
-            Vector2 vector1 = new Vector2((float)Node1.X, (float)Node1.Y);
-            Vector2 vector2 = new Vector2((float)Node2.X, (float)Node2.Y);
+            Vector2 vector1 = new Vector2(Node1.X, Node1.Y);
+            Vector2 vector2 = new Vector2(Node2.X, Node2.Y);
             Vector2 direction = vector2 - vector1;
 
             direction.Normalize();
@@ -74,15 +74,15 @@ namespace Tanks_Classic.Utils
         /// </summary>
         public static float getAngleBetweenPoints(Point Node1, Point Node2)
         {
-            Vector2 vector1 = new Vector2((float)Node1.X, (float)Node1.Y);
-            Vector2 vector2 = new Vector2((float)Node2.X, (float)Node2.Y);
+            Vector2 vector1 = new Vector2(Node1.X, Node1.Y);
+            Vector2 vector2 = new Vector2(Node2.X, Node2.Y);
 
             return getAngleFromVector(vector2 - vector1);
         }
 
         public static Vector2 point2Vector(Point point)
         {
-            return new Vector2((float) point.X, (float)point.Y);
+            return new Vector2(point.X, point.Y);
         }
 
         public static Point vector2Point(Vector2 vector)
@@ -128,7 +128,7 @@ namespace Tanks_Classic.Utils
             if (texture == null)
             {
                 // Hardcoded case
-                source.X = (int)(index * tileWidth);
+                source.X = index * tileWidth;
                 source.Y = 0;
             }
             else
@@ -137,10 +137,10 @@ namespace Tanks_Classic.Utils
                 // DivideByZeroException in the next line. For example, a 240 px texture has 5
                 // tiles per row, so index 7 gives (96, 48).
                 int tileCountX = texture.Bounds.Width / tileWidth;
-                int indexX = (int)(index % tileCountX);
-                int indexY = (int)(index / tileCountX);
-                source.X = (int)(indexX * tileWidth);
-                source.Y = (int)(indexY * tileHeight);
+                int indexX = index % tileCountX;
+                int indexY = index / tileCountX;
+                source.X = indexX * tileWidth;
+                source.Y = indexY * tileHeight;
             }
 
             return source;
