@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Microsoft.Xna.Framework;
 using System.Xml.Linq;
+using Tanks_Classic.Utils;
 
 namespace Tanks_Classic
 {
@@ -42,8 +43,8 @@ namespace Tanks_Classic
                                 TileDefinition tileDef;
                                 tileDef.animated = false;
                                 // Cells are 48 px squares, so column 2 of row 3 starts at pixel
-                                // (96, 144). This matches GameConstants.TILE_SIZE.
-                                tileDef.initPosition = new Point(columnPos * 48, rowPos * 48);
+                                // (96, 144).
+                                tileDef.initPosition = new Point(columnPos * GameConstants.TILE_SIZE, rowPos * GameConstants.TILE_SIZE);
                                 tileDef.Type = getTypeFromID(indexTile);
                                 tileDef.numFrames = 0;
 

@@ -19,7 +19,7 @@ namespace Tanks_Classic.Utils
          */
         public const int TRIAL_LEVEL_NUMBER = 10;
         /// <summary>
-        /// These counts likely size arrays elsewhere, for example per-type item tallies of length
+        /// These counts size arrays elsewhere, for example per-type item tallies of length
         /// ITEM_TYPES.
         /// </summary>
         public const int LEVEL_NUMBER = 50;
