@@ -1230,7 +1230,7 @@ namespace Tanks_Classic
 					if (this.directionObjective - this.Direction > MathHelper.Pi)
 					{
 						this.rotationDirection = -1;
-						this.Direction += (MathHelper.Pi) * 2;
+						this.Direction += MathHelper.TwoPi;
 					}
 					else
 					{ this.rotationDirection = 1; }
@@ -1242,7 +1242,7 @@ namespace Tanks_Classic
 					if (this.Direction - this.directionObjective > MathHelper.Pi)
 					{
 						this.rotationDirection = 1;
-						this.Direction -= (MathHelper.Pi) * 2;
+						this.Direction -= MathHelper.TwoPi;
 					}
 					else
 					{ this.rotationDirection = -1; }

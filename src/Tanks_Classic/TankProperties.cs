@@ -13,12 +13,12 @@ namespace Tanks_Classic
     class TankProperties
     {
         //velocidades de avance
-        public const float VV_SLOW_G = 0.0005f;
         /// <summary>
         /// Ground speed ladder, strictly increasing from VV_SLOW_G to VV_FAST_G. The top step is 8
         /// times the bottom (0.004 / 0.0005) and MEDIUM_G is 1.5 times SLOW_G. Keep the order if
         /// you retune, because the names state rank.
         /// </summary>
+        public const float VV_SLOW_G = 0.0005f;
         public const float  V_SLOW_G = 0.0007f;
         public const float    SLOW_G = 0.001f;
         public const float  MEDIUM_G = 0.0015f;
@@ -28,12 +28,12 @@ namespace Tanks_Classic
 
 
         //velocidades de rotación
-        public const float VV_SLOW_R = 0.001f;
         /// <summary>
         /// Rotation ladder, also strictly increasing, where VV_FAST_R is 20 times VV_SLOW_R (0.020
         /// / 0.001). Each type picks its ground and rotation rates independently, so type 16 pairs
         /// the slowest ground speed with the fastest turn.
         /// </summary>
+        public const float VV_SLOW_R = 0.001f;
         public const float   V_SLOW_R = 0.003f;
         public const float     SLOW_R = 0.005f;
         public const float   MEDIUM_R = 0.008f;

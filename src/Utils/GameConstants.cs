@@ -6,10 +6,10 @@ namespace Tanks_Classic.Utils
         /*
          * Math Constants 
          */
-        public const float UP = (float) ((Math.PI / 2.0) * -1);
         /// <summary>
         /// Angles are in radians with y growing downward on screen, so UP is -π/2.
         /// </summary>
+        public const float UP = (float) ((Math.PI / 2.0) * -1);
         public const float DOWN = (float) (Math.PI / 2.0);
         public const float LEFT = (float) Math.PI;
         public const float RIGHT = 0;
@@ -17,11 +17,11 @@ namespace Tanks_Classic.Utils
         /*
          * Scene Constants
          */
-        public const int TRIAL_LEVEL_NUMBER = 10;
         /// <summary>
         /// These counts size arrays elsewhere, for example per-type item tallies of length
         /// ITEM_TYPES.
         /// </summary>
+        public const int TRIAL_LEVEL_NUMBER = 10;
         public const int LEVEL_NUMBER = 50;
         public const int WORLD_NUMBER = 6;
         public const int PAC_LEVEL_NUMBER = 10;
@@ -34,17 +34,17 @@ namespace Tanks_Classic.Utils
         //size of tiles
         public const int TILE_SIZE = 48;
         //numbers of tiles that can be placed on the level
-        public const int LEVEL_ROWS = 12;
         /// <summary>
         /// A level is 10 × 48 = 480 px wide and 12 × 48 = 576 px tall.
         /// </summary>
+        public const int LEVEL_ROWS = 12;
         public const int LEVEL_COLUMNS = 10;
         //level in the graphic plane
-        public const float LAYER_TANK = 0.5f;
         /// <summary>
         /// Depth values follow SpriteBatch layerDepth, 0 front to 1 back: trees 0.0 cover effects
         /// 0.2, then tanks 0.5, routes 0.7 and the floor 1.0.
         /// </summary>
+        public const float LAYER_TANK = 0.5f;
         public const float LAYER_FLOOR = 1.0f;
         public const float LAYER_TREE = 0.0f;
         public const float LAYER_FX = 0.2f;
@@ -59,21 +59,21 @@ namespace Tanks_Classic.Utils
          */
 
         //These values are only valid for the classic skin
-        public const float FIRE_BUTTON_TOP = 675.0f;
         /// <summary>
         /// The fire button spans 192 to 288 px across and 675 to 771 px down. In the pad layout it
         /// starts at x 365.
         /// </summary>
+        public const float FIRE_BUTTON_TOP = 675.0f;
         public const float FIRE_BUTTON_LEFT = 192.0f;
         public const float FIRE_BUTTON_LEFT_VPAD = 365.0f;
         public const float FIRE_BUTTON_HEIGHT = 96.0f;
         public const float FIRE_BUTTON_WIDTH = 96.0f;
 
         //These values are for the virtual pad of classic skin
-        public const float DPAD_TOP = 658;
         /// <summary>
         /// The d-pad is a 135 px square at (10, 658).
         /// </summary>
+        public const float DPAD_TOP = 658;
         public const float DPAD_LEFT = 10;
         public const float DPAD_MARGIN = 39;
         public const float DPAD_SIZE = 135;
