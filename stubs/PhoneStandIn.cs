@@ -2,7 +2,8 @@
 // under MonoGame DesktopGL, which feeds neither TouchPanel nor the Back button. The screen is a
 // 480x800 window; the mouse's left button is the finger, handed to TouchPanel so that touch
 // points and MonoGame's own gestures reach the game; Escape is the Back key, reported through a
-// virtual SDL game controller as GamePad Back for one frame per press.
+// virtual SDL game controller as GamePad Back for one update per press, applied at once so that a
+// frame running two updates does not lose it.
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -23,6 +24,7 @@ namespace Tanks_Classic
         [DllImport(SDL)] static extern int SDL_GameControllerAddMapping(string mapping);
         [DllImport(SDL)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
         [DllImport(SDL)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(SDL)] static extern void SDL_JoystickUpdate();
 
         static readonly MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) });
 
@@ -63,6 +65,7 @@ namespace Tanks_Classic
 
             bool escape = Keyboard.GetState().IsKeyDown(Keys.Escape);
             SDL_JoystickSetVirtualButton(backKey, 0, (byte)(escape && !escapeDown ? 1 : 0));
+            SDL_JoystickUpdate();
             escapeDown = escape;
             base.Update(gameTime);
         }
